@@ -19,7 +19,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         //constructor
 
-        public DortedexUI() : base(isFlowDirectionRightToLeft: false)
+        public DortedexUI() : base(useOpenGl: false)
         {
             // Starts with a capacity of 150 in "m³" and the default colours below; the bindable
             // properties still hold their type defaults until set or until the component raises

@@ -182,7 +182,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         //constructor
 
-        public GraficoXYUI() : base(isFlowDirectionRightToLeft: false)
+        public GraficoXYUI() : base(useOpenGl: false)
         {
             // The chart is built here rather than as the property default, so each control gets
             // its own instance; setting it also runs GraficoXYPropertyChanged.

@@ -83,7 +83,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// Construtor padrão que representa uma nova instância da classe Guide.
         /// </summary>
         public GuideUI()
-             : base(setSinglePrecisionScreen: false)
+             : base(useOpenGl: false)
         {
             // Single-precision Skia screens back the layers, even though the base class is told
             // not to set a single-precision screen.

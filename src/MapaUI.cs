@@ -35,7 +35,7 @@ public class MapaUI : XamarinComponent
     /// <summary>
     /// A default layer set is created here so the control works without a binding.
     /// </summary>
-    public MapaUI() : base(BareRenderer: false)
+    public MapaUI() : base(useOpenGl: false)
     {
         MapaRelatorioLayers = new MapaRelatorioLayers(new SkiaSinglePrecisionScreenFactory(), new SkiaImageFactory());
     }

@@ -1,0 +1,9 @@
+namespace Solribex.Drawing.Application.Screens.SinglePrecision
+{
+    public enum TextAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

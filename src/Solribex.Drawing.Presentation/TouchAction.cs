@@ -1,0 +1,9 @@
+namespace Solribex.Drawing.Presentation
+{
+    public enum TouchAction
+    {
+        Pressed,
+        Moved,
+        Released
+    }
+}
