@@ -1,0 +1,76 @@
+using System;
+using SkiaSharp;
+using Solribex.Mathematics.Model.Geometry.SinglePrecision;
+using Solribex.Presentation.View.Components.Graficos;
+using Solribex.Presentation.View.Components.XamarinForms;
+using Xunit;
+using static Solribex.Tests.Pixels;
+
+namespace Solribex.Tests
+{
+    public class GraficoXYUITests
+    {
+        private static readonly SKColor Line = new SKColor(0, 0, 255), Dot = new SKColor(255, 0, 0);
+
+        // At 200 x 200 the plot area runs from x 18 to 194 and y 6 to 182; y 0 lies on row 94.
+        [Fact]
+        public void PaintsTheBoundBuffersAndFollowsTheirChanges()
+        {
+            var values = new CircularBuffer<float>(50);
+            var points = new CircularBuffer<Point2D>(10);
+            var ui = new GraficoXYUI { Width = 50, ValuesToDrawList = values, PointsToDrawList = points };
+            for (int k = 0; k < 50; k++) values.Add(0);
+            points.Add(new Point2D(25, 40));
+            var painted = Paint(ui);
+            Assert.Equal(Line, painted.GetPixel(100, 94));
+            Assert.Equal(Dot, painted.GetPixel(106, 54));
+
+            values.Add(30);
+            Assert.True(Difference(painted, Paint(ui)) > 0, "adding to the bound buffer repaints it");
+            ui.ValuesToDrawList = null;
+            Assert.Equal(0, Count(Paint(ui), Line));
+        }
+
+        [Fact]
+        public void SettingsChangeThePaintingAndCentringFollowsTheMean()
+        {
+            var values = new CircularBuffer<float>(10);
+            for (int k = 0; k < 10; k++) values.Add(40);
+            var ui = new GraficoXYUI { Width = 10, ValuesToDrawList = values };
+            var before = Paint(ui);
+            Assert.Equal(Line, before.GetPixel(100, 54));
+            void Changes(Action set)
+            {
+                set();
+                var after = Paint(ui);
+                Assert.True(Difference(before, after) > 0);
+                before = after;
+            }
+            Changes(() => ui.Zoom = 2);
+            Assert.Equal(Line, before.GetPixel(100, 14));
+            Changes(() => ui.CentralizeInMediaMode = GraficoXY.CentralizeInMediaMode.CentralizeInMedia);
+            Assert.Equal(Line, before.GetPixel(100, 94));
+            Changes(() => ui.Width = 20);
+            Changes(() => ui.XAxisLabel = "tempo");
+            Changes(() => ui.YAxisLabel = "rpm");
+            Assert.Throws<ArgumentOutOfRangeException>(() => ui.GraficoXY.SetZoom(0));
+            Assert.Throws<ArgumentOutOfRangeException>(() => ui.GraficoXY.SetWidth(-1));
+        }
+
+        [Fact]
+        public void CircularBufferKeepsTheNewestInOrderAndTellsEveryChange()
+        {
+            Assert.Throws<ArgumentOutOfRangeException>(() => new CircularBuffer<int>(0));
+            var buffer = new CircularBuffer<int>(3);
+            int changes = 0;
+            buffer.PropertyChanged += (sender, e) => changes++;
+            buffer.Add(1);
+            buffer.Add(2);
+            Assert.Equal(new[] { 1, 2 }, buffer);
+            for (int k = 3; k <= 5; k++) buffer.Add(k);
+            Assert.Equal(new[] { 3, 4, 5 }, buffer);
+            Assert.Equal(3, buffer.Count);
+            Assert.Equal(5, changes);
+        }
+    }
+}
