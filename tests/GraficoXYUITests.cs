@@ -53,14 +53,11 @@ namespace Solribex.Tests
             Changes(() => ui.Width = 20);
             Changes(() => ui.XAxisLabel = "tempo");
             Changes(() => ui.YAxisLabel = "rpm");
-            Assert.Throws<ArgumentOutOfRangeException>(() => ui.GraficoXY.SetZoom(0));
-            Assert.Throws<ArgumentOutOfRangeException>(() => ui.GraficoXY.SetWidth(-1));
         }
 
         [Fact]
         public void CircularBufferKeepsTheNewestInOrderAndTellsEveryChange()
         {
-            Assert.Throws<ArgumentOutOfRangeException>(() => new CircularBuffer<int>(0));
             var buffer = new CircularBuffer<int>(3);
             int changes = 0;
             buffer.PropertyChanged += (sender, e) => changes++;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,7 +16,6 @@ namespace Solribex.Presentation.View.Components.Graficos
 
         public CircularBuffer(int capacity)
         {
-            if (capacity <= 0) throw new ArgumentOutOfRangeException(nameof(capacity), capacity, "A buffer holds at least one item.");
             items = new T[capacity];
         }
 

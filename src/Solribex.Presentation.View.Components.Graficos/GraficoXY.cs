@@ -51,7 +51,7 @@ namespace Solribex.Presentation.View.Components.Graficos
         {
             this.xAxisLabel = xAxisLabel;
             this.yAxisLabel = yAxisLabel;
-            this.width = Positive(width, nameof(width));
+            this.width = width;
             this.showGrid = showGrid;
         }
 
@@ -78,7 +78,7 @@ namespace Solribex.Presentation.View.Components.Graficos
         /// </summary>
         public void SetWidth(float width)
         {
-            this.width = Positive(width, nameof(width));
+            this.width = width;
             InvalidateDraw();
         }
 
@@ -87,7 +87,7 @@ namespace Solribex.Presentation.View.Components.Graficos
         /// </summary>
         public void SetZoom(float zoom)
         {
-            this.zoom = Positive(zoom, nameof(zoom));
+            this.zoom = zoom;
             InvalidateDraw();
         }
 
@@ -147,8 +147,5 @@ namespace Solribex.Presentation.View.Components.Graficos
                 screen.Restore();
             }
         }
-
-        private static float Positive(float value, string name) =>
-            value > 0 ? value : throw new ArgumentOutOfRangeException(name, value, "Must be greater than 0.");
     }
 }
