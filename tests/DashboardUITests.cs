@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
+using Solribex.Presentation.View.Components.XamarinForms;
+using Xamarin.Forms;
+using Xunit;
+using static Solribex.Tests.Pixels;
+
+namespace Solribex.Tests
+{
+    public class DashboardUITests
+    {
+        private static readonly SKColor Red = new SKColor(210, 0, 0);
+
+        [Fact]
+        public void EveryForwardedValueChangesThePainting()
+        {
+            var ui = new DashboardUI();
+            var before = Paint(ui, 800, 400);
+            var setters = new List<Action>
+            {
+                () => ui.Rpm = 10, () => ui.MaxRpm = 40, () => ui.Speed = 20, () => ui.MaxSpeed = 60, () => ui.GraduationsAmount = 13,
+                () => ui.FuelLevel = 50, () => ui.FuelMaxLevel = 80, () => ui.FuelLowLevelThreshold = 30, () => ui.Temperature = 50,
+                () => ui.MaxTemperature = 120, () => ui.HighTemperatureThreshold = 90, () => ui.RunningHours = 1234,
+                () => ui.IsNeutral = true, () => ui.IsReverse = true, () => ui.IsOperatorOnSeat = true, () => ui.IsDoorOpen = true,
+                () => ui.IsEmergencyBrakeActivated = true, () => ui.IsLeftSuspensionAtMaximumPressure = true,
+                () => ui.IsRightSuspensionAtMaximumPressure = true, () => ui.IsAirConditionerOn = true, () => ui.IsBatteryTooLow = true,
+                () => ui.IsOilPressureTooHigh = true, () => ui.IsOilTemperatureTooHigh = true, () => ui.IsTransmissionTemperatureTooHigh = true,
+                () => ui.IsTransmissionPressureTooHigh = true,
+                () => ui.IsLeftSignButtonLightOn = true, () => ui.IsLeftSignButtonPressed = true,
+                () => ui.IsLeftDifferentialButtonLightOn = true, () => ui.IsLeftDifferentialButtonPressed = true,
+                () => ui.IsLowBeamButtonLightOn = true, () => ui.IsLowBeamButtonPressed = true,
+                () => ui.IsHighBeamButtonLightOn = true, () => ui.IsHighBeamButtonPressed = true,
+                () => ui.IsFogBeamButtonLightOn = true, () => ui.IsFogBeamButtonPressed = true,
+                () => ui.IsHazardLightButtonLightOn = true, () => ui.IsHazardLightButtonPressed = true,
+                () => ui.IsEmergencyLightButtonLightOn = true, () => ui.IsEmergencyLightButtonPressed = true,
+                () => ui.IsRightDifferentialLightButtonLightOn = true, () => ui.IsRightDifferentialButtonPressed = true,
+                () => ui.IsRightSignButtonLightOn = true, () => ui.IsRightSignButtonPressed = true
+            };
+            for (int k = 0; k < setters.Count; k++)
+            {
+                setters[k]();
+                var after = Paint(ui, 800, 400);
+                Assert.True(Difference(before, after) > 0, $"setter {k} changes the painting");
+                before = after;
+            }
+        }
+
+        [Fact]
+        public void FuelIsLowBelowItsThresholdAndTemperatureHighFromIts()
+        {
+            var ui = new DashboardUI { FuelLowLevelThreshold = 30, HighTemperatureThreshold = 70, FuelLevel = 30, Temperature = 69 };
+            int red = Count(Paint(ui, 800, 400), Red);
+            ui.FuelLevel = 29;
+            int fuelLow = Count(Paint(ui, 800, 400), Red);
+            Assert.True(fuelLow > red + 1000, "the fuel bar turns red below the threshold, not at it");
+            ui.Temperature = 70;
+            Assert.True(Count(Paint(ui, 800, 400), Red) > fuelLow + 3000, "the temperature bar turns red at the threshold, not below it");
+        }
+
+        [Fact]
+        public void TouchOnAButtonRunsItsCommandWithTheToggledState()
+        {
+            var ui = new DashboardUI { IsHazardLightButtonPressed = true };
+            var runs = new List<string>();
+            ui.LeftSignCommand = new Command(p => runs.Add($"left {p}"));
+            ui.HazardLightCommand = new Command(p => runs.Add($"hazard {p}"));
+            var before = Paint(ui, 800, 400);
+            void Touch(SKTouchAction action, int button) => SKRasterRenderer.Touch(ui, action, (button + 0.5f) * 800 / 9, 370);
+
+            Touch(SKTouchAction.Pressed, 0);
+            Touch(SKTouchAction.Pressed, 0);
+            Touch(SKTouchAction.Pressed, 5);
+            Touch(SKTouchAction.Released, 0);
+            SKRasterRenderer.Touch(ui, SKTouchAction.Pressed, 400, 200);
+            Touch(SKTouchAction.Pressed, 8);
+            Assert.Equal(new[] { "left True", "left False", "hazard False" }, runs);
+
+            // The right sign button has no command, yet its own pressed state still toggles.
+            Assert.Equal(new SKColor(60, 60, 60), before.GetPixel(720, 390));
+            Assert.Equal(new SKColor(120, 120, 120), Paint(ui, 800, 400).GetPixel(720, 390));
+        }
+    }
+}
