@@ -235,9 +235,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is Xamarin.Forms.Color cor)
             {
-                // Xamarin.Forms.Color channels are doubles from 0 to 1, so the int casts give 0 or
-                // 1, never 0 to 255; for example R = 0.5 becomes 0.
-                dortedexUI.dortedexTeste.Cor = new Color((int)cor.A, (int)cor.R, (int)cor.G, (int)cor.B);
+                dortedexUI.dortedexTeste.Cor = cor.ToVColor();
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -277,7 +275,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is Xamarin.Forms.Color cor)
             {
-                dortedexUI.dortedexTeste.CimaCor = new Color((int)cor.A, (int)cor.R, (int)cor.G, (int)cor.B);
+                dortedexUI.dortedexTeste.CimaCor = cor.ToVColor();
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -286,7 +284,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is Xamarin.Forms.Color cor)
             {
-                dortedexUI.dortedexTeste.BaixoCor = new Color((int)cor.A, (int)cor.R, (int)cor.G, (int)cor.B);
+                dortedexUI.dortedexTeste.BaixoCor = cor.ToVColor();
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -299,7 +297,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is Xamarin.Forms.Color cor)
             {
-                dortedexUI.dortedexTeste.TextoCor = new Color((int)cor.A, (int)cor.R, (int)cor.G, (int)cor.B);
+                dortedexUI.dortedexTeste.TextoCor = cor.ToVColor();
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -308,7 +306,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is Xamarin.Forms.Color cor)
             {
-                dortedexUI.dortedexTeste.TextoCor = new Color((int)cor.A, (int)cor.R, (int)cor.G, (int)cor.B);
+                dortedexUI.dortedexTeste.TextoCor = cor.ToVColor();
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -332,9 +330,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             }
             else if (e.PropertyName == nameof(dortedexTeste.Cor))
             {
-                // Only red, green and blue are copied, so alpha comes back as fully opaque
-                // whatever the component holds.
-                Cor = new Xamarin.Forms.Color(dortedexTeste.Cor.Red, dortedexTeste.Cor.Green, dortedexTeste.Cor.Blue);
+                Cor = dortedexTeste.Cor.ToXFColor();
             }
             else if (e.PropertyName == nameof(dortedexTeste.MostrarTexto))
             {
@@ -346,15 +342,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             }
             else if (e.PropertyName == nameof(dortedexTeste.CimaCor))
             {
-                CimaCor = new Xamarin.Forms.Color(dortedexTeste.CimaCor.Red, dortedexTeste.CimaCor.Green, dortedexTeste.CimaCor.Blue);
+                CimaCor = dortedexTeste.CimaCor.ToXFColor();
             }
             else if (e.PropertyName == nameof(dortedexTeste.BaixoCor))
             {
-                BaixoCor = new Xamarin.Forms.Color(dortedexTeste.BaixoCor.Red, dortedexTeste.BaixoCor.Green, dortedexTeste.BaixoCor.Blue);
+                BaixoCor = dortedexTeste.BaixoCor.ToXFColor();
             }
             else if (e.PropertyName == nameof(dortedexTeste.TextoCor))
             {
-                TextoCor = new Xamarin.Forms.Color(dortedexTeste.TextoCor.Red, dortedexTeste.TextoCor.Green, dortedexTeste.TextoCor.Blue);
+                TextoCor = dortedexTeste.TextoCor.ToXFColor();
             }
         }
     }
