@@ -23,8 +23,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         protected override Component BareComponent => shapefileMap;
 
         /// <summary>
-        /// Unlike MapUI, none of these methods call InvalidateSurface, so the view redraws only
-        /// when something else invalidates it.
+        /// Unlike MapUI, none of these methods call InvalidateSurface: the ShapefileMap asks for
+        /// its own repaint.
         /// </summary>
         public void LoadShapefile(ShapeMap shapeMap)
         {

@@ -1,0 +1,51 @@
+using System;
+using Solribex.Drawing.Application.Screens.DoublePrecision;
+using Solribex.Mathematics.Model.Geometry.DoublePrecision;
+
+namespace Solribex.Presentation.View.Components.Maps
+{
+    /// <summary>
+    /// How a map in metres (x east, y north) is shown, north up: the ground point at the centre of
+    /// the view, the zoom, and whether the ground is seen from straight above or tilted.
+    /// </summary>
+    public class MapView
+    {
+        /// <summary>
+        /// How much one ZoomIn enlarges the map and one ZoomOut shrinks it.
+        /// </summary>
+        public const double ZoomStep = 1.5;
+
+        /// <summary>
+        /// How far from straight down the tilted view looks at the ground, in degrees: the ground
+        /// is foreshortened from south to north by its cosine, without a vanishing point.
+        /// </summary>
+        public const double TiltAngle = 60;
+
+        // The scale relative to the map's own, 1 until zoomed.
+        private double zoom = 1;
+
+        public Point2D Center { get; set; }
+
+        public bool Tilted { get; set; }
+
+        public void ZoomIn() => zoom *= ZoomStep;
+
+        public void ZoomOut() => zoom /= ZoomStep;
+
+        public void ResetZoom() => zoom = 1;
+
+        /// <summary>
+        /// Sets the screen to draw in metres, at pixelsPerMetre times the zoom, and gives the
+        /// south-west and north-east corners of the ground that the screen then shows.
+        /// </summary>
+        public (Point2D Min, Point2D Max) Apply(DoublePrecisionScreen screen, double pixelsPerMetre)
+        {
+            double scale = pixelsPerMetre * zoom, squash = Tilted ? Math.Cos(TiltAngle * Math.PI / 180) : 1;
+            screen.Translate(screen.Width / 2, screen.Height / 2);
+            screen.Scale(scale, -scale * squash);
+            screen.Translate(-Center.X, -Center.Y);
+            double halfWidth = screen.Width / 2 / scale, halfHeight = screen.Height / 2 / (scale * squash);
+            return (new Point2D(Center.X - halfWidth, Center.Y - halfHeight), new Point2D(Center.X + halfWidth, Center.Y + halfHeight));
+        }
+    }
+}

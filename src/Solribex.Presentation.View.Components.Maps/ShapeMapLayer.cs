@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using Solribex.Drawing.Application.Screens.DoublePrecision;
+using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
+using Solribex.Mathematics.Model.Drawing;
+using Solribex.Mathematics.Model.GeoMapping;
+using Solribex.Mathematics.Model.Geographic;
+using Solribex.Mathematics.Model.Geometry.DoublePrecision;
+
+namespace Solribex.Presentation.View.Components.Maps
+{
+    /// <summary>
+    /// A shape map drawn on a map in metres, its longitudes and latitudes placed by a projection:
+    /// each polygon ring filled in a see-through shade of the colour and outlined in it, each
+    /// polyline and each point in the colour.
+    /// </summary>
+    public class ShapeMapLayer
+    {
+        /// <summary>
+        /// Line thickness and point radius in pixels, and the alpha of the polygons' fill.
+        /// </summary>
+        public const float LineThickness = 2, PointRadius = 3;
+        public const int FillAlpha = 80;
+
+        private readonly Color color;
+        private readonly List<Point2D> points;
+        private readonly List<Point2D[]> lines, rings;
+
+        public ShapeMapLayer(ShapeMap shapeMap, GeoProjection projection, Color color)
+        {
+            this.color = color;
+            Point2D Place(Point2D p) => projection.ToMetres(new ArcDegree(p.Y), new ArcDegree(p.X));
+            points = shapeMap.Shapes.OfType<PointShape>().Select(shape => Place(shape.Point)).ToList();
+            lines = shapeMap.Shapes.OfType<PolyLineShape>().SelectMany(shape => shape.PolyLines).Select(line => line.Select(Place).ToArray()).ToList();
+            rings = shapeMap.Shapes.OfType<PolygonShape>().SelectMany(shape => shape.Polygons).Select(ring => ring.Select(Place).ToArray()).ToList();
+            var all = points.Concat(lines.SelectMany(line => line)).Concat(rings.SelectMany(ring => ring)).ToList();
+            if (all.Count == 0) return;
+            Min = new Point2D(all.Min(p => p.X), all.Min(p => p.Y));
+            Max = new Point2D(all.Max(p => p.X), all.Max(p => p.Y));
+        }
+
+        /// <summary>
+        /// The south-west and north-east corners of what the layer draws, in metres.
+        /// </summary>
+        public Point2D Min { get; }
+        public Point2D Max { get; }
+
+        /// <summary>
+        /// The meridian through the middle of the shape map's longitudes, about which a
+        /// projection keeps its shapes true; Greenwich for an empty map.
+        /// </summary>
+        public static ArcDegree CentralMeridian(ShapeMap shapeMap)
+        {
+            var longitudes = shapeMap.Shapes.SelectMany(shape => shape.Vertices).Select(p => p.X).ToList();
+            return longitudes.Count == 0 ? ArcDegree.Zero : new ArcDegree((longitudes.Min() + longitudes.Max()) / 2);
+        }
+
+        /// <summary>
+        /// Draws the shapes on a screen set to draw in metres: polygons, then polylines, then points.
+        /// </summary>
+        public void Draw(DoublePrecisionScreen screen)
+        {
+            var fill = new Color(FillAlpha, color.Red, color.Green, color.Blue);
+            foreach (var ring in rings)
+            {
+                screen.FillPolygon(ring, fill);
+                screen.DrawPolyline(ring, color, LineThickness, true);
+            }
+            foreach (var line in lines)
+                screen.DrawPolyline(line, color, LineThickness, false);
+            foreach (var point in points)
+                screen.FillCircle(point, PointRadius, color);
+        }
+    }
+}
