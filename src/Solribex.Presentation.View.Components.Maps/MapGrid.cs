@@ -21,7 +21,6 @@ namespace Solribex.Presentation.View.Components.Maps
         /// <param name="spacing">Metres between the lines.</param>
         public MapGrid(double spacing)
         {
-            if (!(spacing > 0)) throw new ArgumentOutOfRangeException(nameof(spacing), spacing, "The grid spacing must be a positive number of metres.");
             this.spacing = spacing;
         }
 

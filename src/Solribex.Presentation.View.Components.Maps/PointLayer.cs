@@ -28,7 +28,6 @@ namespace Solribex.Presentation.View.Components.Maps
 
         public void AddPoint(Point2D point, Color color, double diameter)
         {
-            if (!(diameter > 0)) throw new ArgumentOutOfRangeException(nameof(diameter), diameter, "A point's diameter must be a positive number of pixels.");
             if (!dots.TryGetValue((color, diameter), out var dot))
             {
                 int size = (int)Math.Ceiling(diameter) + 2;

@@ -41,8 +41,6 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public void ConfigureImplement(double width, int sectionsAmount, Color color)
         {
-            if (!(width > 0)) throw new ArgumentOutOfRangeException(nameof(width), width, "The implement width must be a positive number of metres.");
-            if (sectionsAmount < 1) throw new ArgumentOutOfRangeException(nameof(sectionsAmount), sectionsAmount, "The implement needs at least one section.");
             implementWidth = width;
             sections = sectionsAmount;
             implementColor = color;

@@ -21,7 +21,6 @@ namespace Solribex.Presentation.View.Components
         /// <param name="viewSpan">Metres across the shorter side of the view at zoom 1.</param>
         public Map(DoublePrecisionScreenFactory screenFactory, ImageFactory imageFactory, double gridSpacing, double viewSpan) : base(screenFactory)
         {
-            if (!(viewSpan > 0)) throw new ArgumentOutOfRangeException(nameof(viewSpan), viewSpan, "The view must span a positive number of metres.");
             this.viewSpan = viewSpan;
             Grid = new MapGrid(gridSpacing);
             Points = new PointLayer(imageFactory, view);

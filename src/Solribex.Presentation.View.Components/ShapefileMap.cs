@@ -36,7 +36,6 @@ namespace Solribex.Presentation.View.Components
 
         public void LoadShapefile(ShapeMap shapeMap)
         {
-            if (shapeMap == null) throw new ArgumentNullException(nameof(shapeMap));
             layer = new ShapeMapLayer(shapeMap, new GeoProjection(ShapeMapLayer.CentralMeridian(shapeMap)), ShapeColor);
             Centralize();
         }
