@@ -18,9 +18,7 @@ namespace Solribex.Presentation.View
         /// <param name="disableWhileBusy">While the action runs, CanExecute is false and Execute does nothing.</param>
         public SynchronizedCommand(Action action, SynchronizationBehavior behavior, bool disableWhileBusy)
         {
-            if (!Enum.IsDefined(typeof(SynchronizationBehavior), behavior))
-                throw new ArgumentOutOfRangeException(nameof(behavior));
-            this.action = action ?? throw new ArgumentNullException(nameof(action));
+            this.action = action;
             this.disableWhileBusy = disableWhileBusy;
             context = SynchronizationContext.Current;
         }
