@@ -85,8 +85,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         public GuideUI()
              : base(useOpenGl: false)
         {
-            // Single-precision Skia screens back the layers, even though the base class is told
-            // not to set a single-precision screen.
+            // Single-precision Skia screens back the layers; the base class paints them without
+            // OpenGL.
             this.guideLayers = new GuideLayers(new SkiaSinglePrecisionScreenFactory(), new SkiaImageFactory());
             // The collection starts with one zero position, so a binding to it is never empty.
             this.positionsTest = new Collection<Position2D>
