@@ -1,5 +1,7 @@
 using System;
 using SkiaSharp;
+using SkiaSharp.Views.Forms;
+using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
 using Solribex.Mathematics.Model.Geometry.SinglePrecision;
 using Solribex.Presentation.View.Components.Graficos;
 using Solribex.Presentation.View.Components.XamarinForms;
@@ -68,6 +70,21 @@ namespace Solribex.Tests
             Assert.Equal(new[] { 3, 4, 5 }, buffer);
             Assert.Equal(3, buffer.Count);
             Assert.Equal(5, changes);
+        }
+
+        [Fact]
+        public void AReplacedChartsOwnRequestsRepaintTheViewAndTheOldOnesNoLonger()
+        {
+            var ui = new GraficoXYUI();
+            var old = ui.GraficoXY;
+            int repaints = 0;
+            ((SKCanvasView)ui.Content).SurfaceInvalidated += (sender, e) => repaints++;
+            ui.GraficoXY = new GraficoXY(new SkiaSinglePrecisionScreenFactory(), "t", "v", 100, false);
+            repaints = 0;
+            ui.GraficoXY.SetZoom(3);
+            Assert.Equal(1, repaints);
+            old.SetZoom(3);
+            Assert.Equal(1, repaints);
         }
     }
 }
