@@ -39,24 +39,12 @@ namespace Solribex.Tests
             var ui = new AirHorizonUI();
             ui.Pitch = 5;
             ui.Roll = 10;
-            var before = Paint(ui);
-            void Changes(System.Action set)
-            {
-                set();
-                var after = Paint(ui);
-                Assert.True(Difference(before, after) > 0);
-                before = after;
-            }
-            Changes(() => ui.MaxPitch = 10);
-            Changes(() => ui.NumPitchEdge = 6);
-            Changes(() => ui.CountEdge = 6);
-            Changes(() => ui.ShowPitch = false);
-            Changes(() => ui.ShowRollText = false);
-            Changes(() => ui.ColorCenter = Xamarin.Forms.Color.Magenta);
-            Changes(() => ui.ColorSky = Xamarin.Forms.Color.Cyan);
-            Changes(() => ui.ColorGround = Xamarin.Forms.Color.Olive);
-            Changes(() => ui.ColorContour = Xamarin.Forms.Color.Black);
-            Assert.True(Count(before, new SKColor(0, 255, 255)) > 1000, "the sky is painted in the colour set");
+            var last = EachChangesThePainting(ui,
+                () => ui.MaxPitch = 10, () => ui.NumPitchEdge = 6, () => ui.CountEdge = 6, () => ui.ShowPitch = false,
+                () => ui.ShowRollText = false, () => ui.ColorCenter = Xamarin.Forms.Color.Magenta,
+                () => ui.ColorSky = Xamarin.Forms.Color.Cyan, () => ui.ColorGround = Xamarin.Forms.Color.Olive,
+                () => ui.ColorContour = Xamarin.Forms.Color.Black);
+            Assert.True(Count(last, new SKColor(0, 255, 255)) > 1000, "the sky is painted in the colour set");
         }
     }
 }

@@ -17,9 +17,7 @@ namespace Solribex.Tests
         public void EveryForwardedValueChangesThePainting()
         {
             var ui = new DashboardUI();
-            var before = Paint(ui, 800, 400);
-            var setters = new List<Action>
-            {
+            EachChangesThePainting(ui, 800, 400,
                 () => ui.Rpm = 10, () => ui.MaxRpm = 40, () => ui.Speed = 20, () => ui.MaxSpeed = 60, () => ui.GraduationsAmount = 13,
                 () => ui.FuelLevel = 50, () => ui.FuelMaxLevel = 80, () => ui.FuelLowLevelThreshold = 30, () => ui.Temperature = 50,
                 () => ui.MaxTemperature = 120, () => ui.HighTemperatureThreshold = 90, () => ui.RunningHours = 1234,
@@ -36,15 +34,7 @@ namespace Solribex.Tests
                 () => ui.IsHazardLightButtonLightOn = true, () => ui.IsHazardLightButtonPressed = true,
                 () => ui.IsEmergencyLightButtonLightOn = true, () => ui.IsEmergencyLightButtonPressed = true,
                 () => ui.IsRightDifferentialLightButtonLightOn = true, () => ui.IsRightDifferentialButtonPressed = true,
-                () => ui.IsRightSignButtonLightOn = true, () => ui.IsRightSignButtonPressed = true
-            };
-            for (int k = 0; k < setters.Count; k++)
-            {
-                setters[k]();
-                var after = Paint(ui, 800, 400);
-                Assert.True(Difference(before, after) > 0, $"setter {k} changes the painting");
-                before = after;
-            }
+                () => ui.IsRightSignButtonLightOn = true, () => ui.IsRightSignButtonPressed = true);
         }
 
         [Fact]

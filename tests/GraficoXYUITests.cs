@@ -1,4 +1,3 @@
-using System;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
@@ -39,22 +38,11 @@ namespace Solribex.Tests
             var values = new CircularBuffer<float>(10);
             for (int k = 0; k < 10; k++) values.Add(40);
             var ui = new GraficoXYUI { Width = 10, ValuesToDrawList = values };
-            var before = Paint(ui);
-            Assert.Equal(Line, before.GetPixel(100, 54));
-            void Changes(Action set)
-            {
-                set();
-                var after = Paint(ui);
-                Assert.True(Difference(before, after) > 0);
-                before = after;
-            }
-            Changes(() => ui.Zoom = 2);
-            Assert.Equal(Line, before.GetPixel(100, 14));
-            Changes(() => ui.CentralizeInMediaMode = GraficoXY.CentralizeInMediaMode.CentralizeInMedia);
-            Assert.Equal(Line, before.GetPixel(100, 94));
-            Changes(() => ui.Width = 20);
-            Changes(() => ui.XAxisLabel = "tempo");
-            Changes(() => ui.YAxisLabel = "rpm");
+            Assert.Equal(Line, Paint(ui).GetPixel(100, 54));
+            Assert.Equal(Line, EachChangesThePainting(ui, () => ui.Zoom = 2).GetPixel(100, 14));
+            var centred = EachChangesThePainting(ui, () => ui.CentralizeInMediaMode = GraficoXY.CentralizeInMediaMode.CentralizeInMedia);
+            Assert.Equal(Line, centred.GetPixel(100, 94));
+            EachChangesThePainting(ui, () => ui.Width = 20, () => ui.XAxisLabel = "tempo", () => ui.YAxisLabel = "rpm");
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
+using Xunit;
 
 namespace Solribex.Tests
 {
@@ -10,6 +11,25 @@ namespace Solribex.Tests
     internal static class Pixels
     {
         public static SKBitmap Paint(View view, int width = 200, int height = 200) => SKRasterRenderer.Render(view, width, height);
+
+        /// <summary>
+        /// Paints the view at the size after each change, asserts that every one altered the
+        /// painting, and gives the last painting.
+        /// </summary>
+        public static SKBitmap EachChangesThePainting(View view, int width, int height, params System.Action[] changes)
+        {
+            var before = Paint(view, width, height);
+            for (int k = 0; k < changes.Length; k++)
+            {
+                changes[k]();
+                var after = Paint(view, width, height);
+                Assert.True(Difference(before, after) > 0, $"change {k} shows");
+                before = after;
+            }
+            return before;
+        }
+
+        public static SKBitmap EachChangesThePainting(View view, params System.Action[] changes) => EachChangesThePainting(view, 200, 200, changes);
 
         /// <summary>
         /// How many pixels of the two paintings differ.

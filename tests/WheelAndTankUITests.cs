@@ -11,22 +11,6 @@ namespace Solribex.Tests
 {
     public class WheelAndTankUITests
     {
-        /// <summary>
-        /// Paints the view after each change and asserts that every one altered the painting.
-        /// </summary>
-        private static SKBitmap EachChangesThePainting(Xamarin.Forms.View ui, params Action[] changes)
-        {
-            var before = Paint(ui);
-            for (int k = 0; k < changes.Length; k++)
-            {
-                changes[k]();
-                var after = Paint(ui);
-                Assert.True(Difference(before, after) > 0, $"change {k} shows");
-                before = after;
-            }
-            return before;
-        }
-
         [Fact]
         public void ArrowWheelPaintsEveryProperty()
         {
