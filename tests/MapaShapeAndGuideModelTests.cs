@@ -5,62 +5,23 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using NetTopologySuite.Features;
-using NetTopologySuite.Geometries;
 using NetTopologySuite.IO.Esri;
-using NetTopologySuite.IO.Esri.Shapefiles.Writers;
 using Solribex.Mathematics.Infraestrutura.Shapefile;
 using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.Components.XamarinForms.ViewModels;
 using Xunit;
+using static Solribex.Tests.Shapefiles;
 
 namespace Solribex.Tests
 {
     public class MapaShapeAndGuideModelTests
     {
         /// <summary>
-        /// The .shp and .dbf content of a shapefile of one square field whose first corner is at
-        /// longitude -22.601, latitude 63.9995.
+        /// The .shp and .dbf content of a shapefile of the one square field.
         /// </summary>
-        private static readonly (byte[] Shp, byte[] Dbf) Field = WriteField();
-
-        private static (byte[] Shp, byte[] Dbf) WriteField()
-        {
-            var field = new GeometryFactory().CreatePolygon(new[]
-            {
-                new Coordinate(-22.601, 63.9995), new Coordinate(-22.601, 64.0005), new Coordinate(-22.599, 64.0005),
-                new Coordinate(-22.599, 63.9995), new Coordinate(-22.601, 63.9995)
-            });
-            MemoryStream shp = new MemoryStream(), shx = new MemoryStream(), dbf = new MemoryStream();
-            var options = new ShapefileWriterOptions(ShapeType.Polygon);
-            options.AddNumericInt32Field("id");
-            using (var writer = Shapefile.OpenWrite(shp, shx, dbf, null, options))
-                writer.Write(new Feature(field, new AttributesTable { { "id", 1 } }));
-            return (shp.ToArray(), dbf.ToArray());
-        }
-
-        /// <summary>
-        /// Hands over the files it is given, a null stream for a missing one, after a yield as a
-        /// platform picker would.
-        /// </summary>
-        private class GivenFiles : OpenShapeFileDialog
-        {
-            private readonly byte[] shp, dbf;
-
-            public GivenFiles(byte[] shp, byte[] dbf)
-            {
-                this.shp = shp;
-                this.dbf = dbf;
-            }
-
-            public override async Task<(Stream shp, Stream dbf)> OpenShapeFileAsync()
-            {
-                await Task.Yield();
-                return (shp == null ? null : new MemoryStream(shp), dbf == null ? null : new MemoryStream(dbf));
-            }
-        }
+        private static readonly (byte[] Shp, byte[] Dbf) Field = Write(ShapeType.Polygon, Shapefiles.Field);
 
         /// <summary>
         /// Records each message shown as "title: message".

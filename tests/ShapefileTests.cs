@@ -1,48 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
-using NetTopologySuite.Features;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO.Esri;
-using NetTopologySuite.IO.Esri.Shapefiles.Writers;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
-using Solribex.Mathematics.Infraestrutura.Shapefile;
 using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Presentation.View.Components.XamarinForms;
 using Xunit;
 using static Solribex.Tests.Pixels;
+using static Solribex.Tests.Shapefiles;
 
 namespace Solribex.Tests
 {
     public class ShapefileTests
     {
-        /// <summary>
-        /// A field 0.002° of longitude by 0.001° of latitude at 64° north: about 97.5 m by 111 m.
-        /// </summary>
-        private static readonly Geometry Field = new GeometryFactory().CreatePolygon(new[]
-        {
-            new Coordinate(-22.601, 63.9995), new Coordinate(-22.601, 64.0005), new Coordinate(-22.599, 64.0005),
-            new Coordinate(-22.599, 63.9995), new Coordinate(-22.601, 63.9995)
-        });
-
-        /// <summary>
-        /// Writes the geometries as a shapefile and gives the .shp and .dbf content.
-        /// </summary>
-        private static (byte[] Shp, byte[] Dbf) Write(ShapeType type, params Geometry[] geometries)
-        {
-            MemoryStream shp = new MemoryStream(), shx = new MemoryStream(), dbf = new MemoryStream();
-            var options = new ShapefileWriterOptions(type);
-            options.AddNumericInt32Field("id");
-            using (var writer = Shapefile.OpenWrite(shp, shx, dbf, null, options))
-                for (int k = 0; k < geometries.Length; k++)
-                    writer.Write(new Feature(geometries[k], new AttributesTable { { "id", k } }));
-            return (shp.ToArray(), dbf.ToArray());
-        }
-
-        private static ShapeMap Read((byte[] Shp, byte[] Dbf) files) =>
-            ShapefileParser.ReadShapeFile(new MemoryStream(files.Shp), new MemoryStream(files.Dbf));
-
         [Fact]
         public void ShapefileMapUIPaintsAParsedShapefileFittedToTheView()
         {
