@@ -50,6 +50,37 @@ namespace Solribex.Tests
         }
 
         [Fact]
+        public void RevCounterMaximumClearsItsValue()
+        {
+            // From 0 of 0, the needle stays at the start: only the maximum's label, then only the value, changes.
+            foreach (var (width, height) in new[] { (900, 450), (800, 400) })
+            {
+                var ui = new DashboardUI { MaxRpm = 0, Rpm = 0 };
+                var zero = Paint(ui, width, height);
+                ui.MaxRpm = 3000;
+                var label = TextBox(zero, Paint(ui, width, height));
+                ui.MaxRpm = 0;
+                ui.Rpm = 1800;
+                var value = TextBox(zero, Paint(ui, width, height));
+                Assert.False(label.IntersectsWith(value), $"{label} and {value} at {width} x {height}");
+            }
+        }
+
+        /// <summary>
+        /// The box round the pixels that differ and are white in either painting.
+        /// </summary>
+        private static SKRectI TextBox(SKBitmap a, SKBitmap b)
+        {
+            static bool White(SKColor c) => c.Red > 150 && c.Green > 150 && c.Blue > 150;
+            var box = SKRectI.Empty;
+            for (int y = 0; y < a.Height; y++)
+                for (int x = 0; x < a.Width; x++)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y) && (White(a.GetPixel(x, y)) || White(b.GetPixel(x, y))))
+                        box = box.IsEmpty ? new SKRectI(x, y, x + 1, y + 1) : SKRectI.Union(box, new SKRectI(x, y, x + 1, y + 1));
+            return box;
+        }
+
+        [Fact]
         public void TouchOnAButtonRunsItsCommandWithTheToggledState()
         {
             var ui = new DashboardUI { IsHazardLightButtonPressed = true };

@@ -225,7 +225,7 @@ namespace Solribex.Presentation.View.Components
                 screen.DrawLine(OnCircle(centre, radius * (k % 5 == 0 ? 0.74f : 0.84f), angle), OnCircle(centre, radius * 0.93f, angle),
                     White, radius * 0.02f);
             }
-            screen.DrawText(maximum.ToString(), OnCircle(centre, radius * 0.62f, DialStart + DialSweep), radius * 0.16f, White);
+            screen.DrawText(maximum.ToString(), OnCircle(centre, radius * 0.5f, DialStart + DialSweep - 25), radius * 0.16f, White);
             screen.DrawText(value.ToString(), new Point2D(centre.X, centre.Y + radius * 0.5f), radius * 0.28f, White);
             screen.DrawText(label, new Point2D(centre.X, centre.Y + radius * 0.78f), radius * 0.14f, Grey);
             screen.DrawLine(centre, OnCircle(centre, radius * 0.8f, DialStart + DialSweep * Fraction(value, maximum)), Red, radius * 0.04f);
