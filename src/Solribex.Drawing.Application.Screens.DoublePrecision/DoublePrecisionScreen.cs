@@ -24,13 +24,23 @@ namespace Solribex.Drawing.Application.Screens.DoublePrecision
         // The affine transformation x' = m[0]x + m[2]y + m[4], y' = m[1]x + m[3]y + m[5].
         private double[] m = { 1, 0, 0, 1, 0, 0 };
 
-        public DoublePrecisionScreen(SinglePrecisionScreen screen)
+        public DoublePrecisionScreen(SinglePrecisionScreen screen) : this(screen, screen.Width, screen.Height)
         {
-            this.screen = screen;
         }
 
-        public double Width => screen.Width;
-        public double Height => screen.Height;
+        /// <summary>
+        /// A screen width by height pixels of its own, for a single precision screen that is scaled
+        /// to fit them onto its surface.
+        /// </summary>
+        public DoublePrecisionScreen(SinglePrecisionScreen screen, double width, double height)
+        {
+            this.screen = screen;
+            Width = width;
+            Height = height;
+        }
+
+        public double Width { get; }
+        public double Height { get; }
 
         public void Clear(Color color) => screen.Clear(color);
 
@@ -97,6 +107,12 @@ namespace Solribex.Drawing.Application.Screens.DoublePrecision
             m[2] *= sy;
             m[3] *= sy;
         }
+
+        /// <summary>
+        /// How many pixels a length along x in the current coordinates (such as metres on a map)
+        /// comes to.
+        /// </summary>
+        public float ToPixels(double length) => (float)(length * Math.Sqrt(m[0] * m[0] + m[1] * m[1]));
 
         /// <summary>
         /// Where the point lands on the screen, in pixels.

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 
@@ -29,6 +31,16 @@ namespace Solribex.Mathematics.Model.Geographic
         }
 
         public ArcDegree CentralMeridian { get; }
+
+        /// <summary>
+        /// The meridian through the middle of the longitudes (in degrees), about which a projection
+        /// keeps true what lies at them; Greenwich for none.
+        /// </summary>
+        public static ArcDegree MiddleMeridian(IEnumerable<double> longitudes)
+        {
+            var all = longitudes.ToList();
+            return all.Count == 0 ? ArcDegree.Zero : new ArcDegree((all.Min() + all.Max()) / 2);
+        }
 
         public Point2D ToMetres(Position2D position) => ToMetres(position.Latitude.Degree, position.Longitude.Degree);
 

@@ -6,22 +6,32 @@ using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 namespace Solribex.Presentation.View.Components.Maps
 {
     /// <summary>
-    /// Lines north-south and east-west every so many metres over the ground that a map shows.
+    /// Lines north-south and east-west every so many metres over the ground that a map shows, as
+    /// thick as set in metres but at least a pixel.
     /// </summary>
     public class MapGrid
     {
         /// <summary>
-        /// The most lines drawn across the longer side of the ground shown; past it, zoomed out,
-        /// the grid keeps every second line, then every fourth, and so on.
+        /// The most lines drawn across either side of the ground shown; past it, zoomed out, the
+        /// grid keeps every second line, then every fourth, and so on.
         /// </summary>
         public const int MaxLines = 100;
 
-        private readonly double spacing;
+        private readonly double cellWidth, cellHeight, thickness;
 
         /// <param name="spacing">Metres between the lines.</param>
-        public MapGrid(double spacing)
+        public MapGrid(double spacing) : this(spacing, spacing, 0)
         {
-            this.spacing = spacing;
+        }
+
+        /// <param name="cellWidth">Metres between the north-south lines.</param>
+        /// <param name="cellHeight">Metres between the east-west lines.</param>
+        /// <param name="thickness">The lines' thickness in metres.</param>
+        public MapGrid(double cellWidth, double cellHeight, double thickness)
+        {
+            this.cellWidth = cellWidth;
+            this.cellHeight = cellHeight;
+            this.thickness = thickness;
         }
 
         public Color GridColor { get; set; } = new Color(70, 70, 70);
@@ -32,12 +42,17 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public void Draw(DoublePrecisionScreen screen, Point2D min, Point2D max)
         {
-            double step = spacing;
-            while (Math.Max(max.X - min.X, max.Y - min.Y) / step > MaxLines) step *= 2;
-            for (double x = Math.Ceiling(min.X / step) * step; x <= max.X; x += step)
-                screen.DrawLine(new Point2D(x, min.Y), new Point2D(x, max.Y), GridColor, 1);
-            for (double y = Math.Ceiling(min.Y / step) * step; y <= max.Y; y += step)
-                screen.DrawLine(new Point2D(min.X, y), new Point2D(max.X, y), GridColor, 1);
+            double stepX = cellWidth, stepY = cellHeight;
+            while (Math.Max((max.X - min.X) / stepX, (max.Y - min.Y) / stepY) > MaxLines)
+            {
+                stepX *= 2;
+                stepY *= 2;
+            }
+            float pixels = Math.Max(1, screen.ToPixels(thickness));
+            for (double x = Math.Ceiling(min.X / stepX) * stepX; x <= max.X; x += stepX)
+                screen.DrawLine(new Point2D(x, min.Y), new Point2D(x, max.Y), GridColor, pixels);
+            for (double y = Math.Ceiling(min.Y / stepY) * stepY; y <= max.Y; y += stepY)
+                screen.DrawLine(new Point2D(min.X, y), new Point2D(max.X, y), GridColor, pixels);
         }
     }
 }

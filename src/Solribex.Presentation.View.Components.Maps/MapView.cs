@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
 using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 
@@ -6,7 +8,8 @@ namespace Solribex.Presentation.View.Components.Maps
 {
     /// <summary>
     /// How a map in metres (x east, y north) is shown, north up: the ground point at the centre of
-    /// the view, the zoom, and whether the ground is seen from straight above or tilted.
+    /// the view, the zoom, and whether the ground is seen from straight above or tilted; and the
+    /// ground last fitted to the view.
     /// </summary>
     public class MapView
     {
@@ -21,8 +24,21 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public const double TiltAngle = 60;
 
+        /// <summary>
+        /// The share of the view that fitted ground fills.
+        /// </summary>
+        public const double FitMargin = 0.9;
+
+        /// <summary>
+        /// The least span in metres that fitting shows, so that a single point keeps a scale.
+        /// </summary>
+        public const double MinimumFittedSpan = 10;
+
         // The scale relative to the map's own, 1 until zoomed.
         private double zoom = 1;
+
+        // The ground that Fit last put in view, in metres.
+        private double fittedWidth = MinimumFittedSpan, fittedHeight = MinimumFittedSpan;
 
         public Point2D Center { get; set; }
 
@@ -33,6 +49,27 @@ namespace Solribex.Presentation.View.Components.Maps
         public void ZoomOut() => zoom /= ZoomStep;
 
         public void ResetZoom() => zoom = 1;
+
+        /// <summary>
+        /// Centres the view on the ground that the points span, at zoom 1, and sets the fitted scale
+        /// to the one at which that ground fills FitMargin of the view; no points change nothing.
+        /// </summary>
+        public void Fit(IEnumerable<Point2D> ground)
+        {
+            var points = ground.ToList();
+            if (points.Count == 0) return;
+            double minX = points.Min(p => p.X), maxX = points.Max(p => p.X), minY = points.Min(p => p.Y), maxY = points.Max(p => p.Y);
+            Center = new Point2D((minX + maxX) / 2, (minY + maxY) / 2);
+            fittedWidth = Math.Max(maxX - minX, MinimumFittedSpan);
+            fittedHeight = Math.Max(maxY - minY, MinimumFittedSpan);
+            ResetZoom();
+        }
+
+        /// <summary>
+        /// Apply at the fitted scale (until Fit, that of a square MinimumFittedSpan across).
+        /// </summary>
+        public (Point2D Min, Point2D Max) Apply(DoublePrecisionScreen screen) =>
+            Apply(screen, Math.Min(screen.Width / fittedWidth, screen.Height / fittedHeight) * FitMargin);
 
         /// <summary>
         /// Sets the screen to draw in metres, at pixelsPerMetre times the zoom, and gives the

@@ -33,26 +33,28 @@ namespace Solribex.Presentation.View.Components.Maps
             points = shapeMap.Shapes.OfType<PointShape>().Select(shape => Place(shape.Point)).ToList();
             lines = shapeMap.Shapes.OfType<PolyLineShape>().SelectMany(shape => shape.PolyLines).Select(line => line.Select(Place).ToArray()).ToList();
             rings = shapeMap.Shapes.OfType<PolygonShape>().SelectMany(shape => shape.Polygons).Select(ring => ring.Select(Place).ToArray()).ToList();
-            var all = points.Concat(lines.SelectMany(line => line)).Concat(rings.SelectMany(ring => ring)).ToList();
-            if (all.Count == 0) return;
-            Min = new Point2D(all.Min(p => p.X), all.Min(p => p.Y));
-            Max = new Point2D(all.Max(p => p.X), all.Max(p => p.Y));
         }
 
         /// <summary>
-        /// The south-west and north-east corners of what the layer draws, in metres.
+        /// Every point that the layer draws, in metres.
         /// </summary>
-        public Point2D Min { get; }
-        public Point2D Max { get; }
+        public IEnumerable<Point2D> Vertices => points.Concat(lines.SelectMany(line => line)).Concat(rings.SelectMany(ring => ring));
 
         /// <summary>
         /// The meridian through the middle of the shape map's longitudes, about which a
         /// projection keeps its shapes true; Greenwich for an empty map.
         /// </summary>
-        public static ArcDegree CentralMeridian(ShapeMap shapeMap)
+        public static ArcDegree CentralMeridian(ShapeMap shapeMap) =>
+            GeoProjection.MiddleMeridian(shapeMap.Shapes.SelectMany(shape => shape.Vertices).Select(p => p.X));
+
+        /// <summary>
+        /// Fills the ring in a see-through shade of the colour and outlines it in the colour, on a
+        /// screen set to draw in metres.
+        /// </summary>
+        public static void DrawArea(DoublePrecisionScreen screen, IReadOnlyCollection<Point2D> ring, Color color)
         {
-            var longitudes = shapeMap.Shapes.SelectMany(shape => shape.Vertices).Select(p => p.X).ToList();
-            return longitudes.Count == 0 ? ArcDegree.Zero : new ArcDegree((longitudes.Min() + longitudes.Max()) / 2);
+            screen.FillPolygon(ring, new Color(FillAlpha, color.Red, color.Green, color.Blue));
+            screen.DrawPolyline(ring, color, LineThickness, true);
         }
 
         /// <summary>
@@ -60,12 +62,8 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public void Draw(DoublePrecisionScreen screen)
         {
-            var fill = new Color(FillAlpha, color.Red, color.Green, color.Blue);
             foreach (var ring in rings)
-            {
-                screen.FillPolygon(ring, fill);
-                screen.DrawPolyline(ring, color, LineThickness, true);
-            }
+                DrawArea(screen, ring, color);
             foreach (var line in lines)
                 screen.DrawPolyline(line, color, LineThickness, false);
             foreach (var point in points)
