@@ -1,0 +1,12 @@
+namespace Solribex.Presentation.View.Components.Relatorio
+{
+    /// <summary>
+    /// What the shapes of a telemetry layer are, in the order a map draws them, bottom first.
+    /// </summary>
+    public enum TelemetryKind
+    {
+        Polygons,
+        Lines,
+        Points
+    }
+}
