@@ -503,8 +503,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         public void CrearOuModificarEscala(float width, float height, float thickness)
         {
             this.guideLayers.CrearOuModificarEscala(width, height, thickness);
-            // The grid is redrawn right away, because changing the scale alone does not ask for a
-            // new frame here.
+            // The grid is redrawn right away, though changing the scale asks for a new frame itself.
             this.guideLayers.InvalidateDraw();
         }
 

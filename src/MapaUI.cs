@@ -194,7 +194,7 @@ public class MapaUI : XamarinComponent
         };
 
         AddTelemetriaPontoal(points, vertexState,
-            new LegendaAscendingCustomStrategy(Colors.Yellow, Colors.Red, 0, 15));
+            new LegendaAscendingCustomStrategy(Colors.Yellow, Colors.Red, 0, 15), 0, SizePoint);
 
 
         AddTelemetriaIntermitente(segments, edgeState,
@@ -282,13 +282,15 @@ public class MapaUI : XamarinComponent
     }
 
     /// <summary>
-    /// Growth has no upper limit. The point layer is cleared and the sample set is reloaded, so the
+    /// Growth has no upper limit. Every layer is cleared and the sample set is reloaded, so the
     /// shown data is always the built-in set.
     /// </summary>
     public void ZoomInPoint()
     {
         SizePoint = SizePoint + 0.2f;
         ClearAllTelemetriasPontual();
+        ClearAllTelemetriasIntermitente();
+        ClearAllTelemetriasContinua();
         LoadTelemetria();
     }
 
@@ -301,6 +303,8 @@ public class MapaUI : XamarinComponent
     {
         if (SizePoint <= 0.3f) return;
         ClearAllTelemetriasPontual();
+        ClearAllTelemetriasIntermitente();
+        ClearAllTelemetriasContinua();
         SizePoint = SizePoint - 0.2f;
         LoadTelemetria();
     }
