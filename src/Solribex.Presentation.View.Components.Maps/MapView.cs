@@ -6,7 +6,7 @@ namespace Solribex.Presentation.View.Components.Maps
 {
     /// <summary>
     /// How a map in metres (x east, y north) is shown, north up: the ground point at the centre of
-    /// the view, the zoom, and whether the ground is seen from straight above or tilted.
+    /// the view, the zoom, and how far the view is tilted from straight above.
     /// </summary>
     public class MapView
     {
@@ -16,8 +16,7 @@ namespace Solribex.Presentation.View.Components.Maps
         public const double ZoomStep = 1.5;
 
         /// <summary>
-        /// How far from straight down the tilted view looks at the ground, in degrees: the ground
-        /// is foreshortened from south to north by its cosine, without a vanishing point.
+        /// How far from straight down a map's tilted view looks at the ground, in degrees.
         /// </summary>
         public const double TiltAngle = 60;
 
@@ -26,7 +25,12 @@ namespace Solribex.Presentation.View.Components.Maps
 
         public Point2D Center { get; set; }
 
-        public bool Tilted { get; set; }
+        /// <summary>
+        /// How far from straight down the view looks at the ground, in degrees (0 from straight
+        /// above): the ground is foreshortened from south to north by its cosine, without a
+        /// vanishing point.
+        /// </summary>
+        public double Tilt { get; set; }
 
         public void ZoomIn() => zoom *= ZoomStep;
 
@@ -40,7 +44,7 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public (Point2D Min, Point2D Max) Apply(DoublePrecisionScreen screen, double pixelsPerMetre)
         {
-            double scale = pixelsPerMetre * zoom, squash = Tilted ? Math.Cos(TiltAngle * Math.PI / 180) : 1;
+            double scale = pixelsPerMetre * zoom, squash = Math.Cos(Tilt * Math.PI / 180);
             screen.Translate(screen.Width / 2, screen.Height / 2);
             screen.Scale(scale, -scale * squash);
             screen.Translate(-Center.X, -Center.Y);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
@@ -12,7 +13,8 @@ namespace Solribex.Presentation.View.Components.Maps
     /// <summary>
     /// A shape map drawn on a map in metres, its longitudes and latitudes placed by a projection:
     /// each polygon ring filled in a see-through shade of the colour and outlined in it, each
-    /// polyline and each point in the colour.
+    /// polyline and each point in the colour. Its rings and polylines may be thinned to a number of
+    /// points.
     /// </summary>
     public class ShapeMapLayer
     {
@@ -27,12 +29,25 @@ namespace Solribex.Presentation.View.Components.Maps
         private readonly List<Point2D[]> lines, rings;
 
         public ShapeMapLayer(ShapeMap shapeMap, GeoProjection projection, Color color)
+            : this(shapeMap, p => projection.ToMetres(new ArcDegree(p.Y), new ArcDegree(p.X)), color, 0)
+        {
+        }
+
+        /// <param name="place">Where a point of the shape map (longitude X, latitude Y) lies, in metres.</param>
+        /// <param name="maxPoints">The most points each ring and polyline is drawn through: a longer
+        /// one keeps that many, spread evenly along it from its first point to its last; 0 or 1
+        /// keeps them all.</param>
+        public ShapeMapLayer(ShapeMap shapeMap, Func<Point2D, Point2D> place, Color color, int maxPoints)
         {
             this.color = color;
-            Point2D Place(Point2D p) => projection.ToMetres(new ArcDegree(p.Y), new ArcDegree(p.X));
-            points = shapeMap.Shapes.OfType<PointShape>().Select(shape => Place(shape.Point)).ToList();
-            lines = shapeMap.Shapes.OfType<PolyLineShape>().SelectMany(shape => shape.PolyLines).Select(line => line.Select(Place).ToArray()).ToList();
-            rings = shapeMap.Shapes.OfType<PolygonShape>().SelectMany(shape => shape.Polygons).Select(ring => ring.Select(Place).ToArray()).ToList();
+            Point2D[] Thin(IEnumerable<Point2D> all)
+            {
+                var line = all.ToArray();
+                return maxPoints < 2 || line.Length <= maxPoints ? line : Enumerable.Range(0, maxPoints).Select(k => line[k * (line.Length - 1) / (maxPoints - 1)]).ToArray();
+            }
+            points = shapeMap.Shapes.OfType<PointShape>().Select(shape => place(shape.Point)).ToList();
+            lines = shapeMap.Shapes.OfType<PolyLineShape>().SelectMany(shape => shape.PolyLines).Select(line => Thin(line.Select(place))).ToList();
+            rings = shapeMap.Shapes.OfType<PolygonShape>().SelectMany(shape => shape.Polygons).Select(ring => Thin(ring.Select(place))).ToList();
             var all = points.Concat(lines.SelectMany(line => line)).Concat(rings.SelectMany(ring => ring)).ToList();
             if (all.Count == 0) return;
             Min = new Point2D(all.Min(p => p.X), all.Min(p => p.Y));
@@ -56,15 +71,17 @@ namespace Solribex.Presentation.View.Components.Maps
         }
 
         /// <summary>
-        /// Draws the shapes on a screen set to draw in metres: polygons, then polylines, then points.
+        /// Draws the shapes on a screen set to draw in metres: polygons (outlined unless edges is
+        /// false), then polylines, then points.
         /// </summary>
-        public void Draw(DoublePrecisionScreen screen)
+        public void Draw(DoublePrecisionScreen screen, bool edges = true)
         {
             var fill = new Color(FillAlpha, color.Red, color.Green, color.Blue);
             foreach (var ring in rings)
             {
                 screen.FillPolygon(ring, fill);
-                screen.DrawPolyline(ring, color, LineThickness, true);
+                if (edges)
+                    screen.DrawPolyline(ring, color, LineThickness, true);
             }
             foreach (var line in lines)
                 screen.DrawPolyline(line, color, LineThickness, false);

@@ -40,9 +40,9 @@ namespace Solribex.Presentation.View.Components
         /// </summary>
         public void RotateVehicle(double degrees) => Vehicle.Heading = new ArcDegree(degrees);
 
-        public void SwitchToTopView() => view.Tilted = false;
+        public void SwitchToTopView() => view.Tilt = 0;
 
-        public void SwitchToPerspectiveView() => view.Tilted = true;
+        public void SwitchToPerspectiveView() => view.Tilt = MapView.TiltAngle;
 
         public void CenterView() => view.Center = Vehicle.Position;
 
