@@ -515,8 +515,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <summary>
         /// Moves the wiring from the old collection to the new one. The old collection loses its
         /// CollectionChanged handler, and every shape currently held by the Application is
-        /// unsubscribed. The Application is given an empty collection in between, so it never keeps
-        /// a collection the control no longer listens to.
+        /// unsubscribed. The Application is handed the new value at once (null included), so it
+        /// never keeps a collection the control no longer listens to, and the "Shapes" it announces
+        /// back finds this property already on that value.
         /// </summary>
         static void ShapesPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -543,12 +544,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                                 os.PropertyChanged -= control.Application_PropertyChanged;
                         }
 
-                        control.GeoPlanWorks.Application.Shapes = new ObservableCollection<ObjectShape>();
+                        control.GeoPlanWorks.Application.Shapes = newValue as ObservableCollection<ObjectShape>;
                     }
 
-                    // The new value is subscribed before it is handed to the Application. Items
-                    // added from then on are wired by Shapes_CollectionChanged, and items already
-                    // in it are wired by the loop below.
+                    // The new value is subscribed here, and handed to the Application if the
+                    // old-value branch has not done so. Items added from then on are wired by
+                    // Shapes_CollectionChanged, and items already in it are wired by the loop below.
                     if (newValue is ObservableCollection<ObjectShape> newCollection)
                     {
                         newCollection.CollectionChanged += control.Shapes_CollectionChanged ;
