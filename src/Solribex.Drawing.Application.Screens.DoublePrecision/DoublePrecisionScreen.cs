@@ -65,10 +65,16 @@ namespace Solribex.Drawing.Application.Screens.DoublePrecision
         /// <summary>
         /// Draws the image centred on the point, at its size in pixels.
         /// </summary>
-        public void DrawImage(ImageWrapper image, Point2D center, float width, float height)
+        public void DrawImage(ImageWrapper image, Point2D center, float width, float height) =>
+            DrawImage(image, center, new SingleRectangle(-width / 2, -height / 2, width, height));
+
+        /// <summary>
+        /// Draws the image into the rectangle, in pixels from where the point lands.
+        /// </summary>
+        public void DrawImage(ImageWrapper image, Point2D point, SingleRectangle area)
         {
-            var at = Transform(center);
-            screen.DrawImage(image, new SingleRectangle(at.X - width / 2, at.Y - height / 2, width, height));
+            var at = Transform(point);
+            screen.DrawImage(image, new SingleRectangle(at.X + area.X, at.Y + area.Y, area.Width, area.Height));
         }
 
         public void ClipPolygon(IEnumerable<Point2D> points) => screen.ClipPolygon(points.Select(Transform));
@@ -113,6 +119,16 @@ namespace Solribex.Drawing.Application.Screens.DoublePrecision
         /// comes to.
         /// </summary>
         public float ToPixels(double length) => (float)(length * Math.Sqrt(m[0] * m[0] + m[1] * m[1]));
+
+        /// <summary>
+        /// The point in the current coordinates that lands at the pixel of the surface beneath (the
+        /// pixels of a screen of its own size being scaled onto it, as made).
+        /// </summary>
+        public Point2D ToCoordinates(float x, float y)
+        {
+            double px = x * Width / screen.Width - m[4], py = y * Height / screen.Height - m[5], det = m[0] * m[3] - m[1] * m[2];
+            return new Point2D((m[3] * px - m[2] * py) / det, (m[0] * py - m[1] * px) / det);
+        }
 
         /// <summary>
         /// Where the point lands on the screen, in pixels.

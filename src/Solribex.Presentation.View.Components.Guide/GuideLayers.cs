@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
@@ -10,15 +11,14 @@ using Solribex.Presentation.View.Components.Relatorio;
 namespace Solribex.Presentation.View.Components.Guide
 {
     /// <summary>
-    /// A guide map: the report map's telemetry layers, and a vehicle placed by latitude and
-    /// longitude and turned to its compass heading, drawn once shown. In navigation mode the view
-    /// keeps the vehicle in its middle. Each change asks for its own repaint.
+    /// A guide map: the report map's telemetry layers, and vehicles placed by latitude and
+    /// longitude and turned to their compass headings, drawn once shown; the guide has one, the
+    /// selected one, which calls without a vehicle's number act on. In navigation mode the view
+    /// keeps the selected vehicle in its middle. Each change asks for its own repaint.
     /// </summary>
     public class GuideLayers : MapaRelatorioLayers
     {
-        private readonly Vehicle vehicle = new Vehicle();
-        private Position2D vehiclePosition = Position2D.Zero;
-        private bool vehicleShown, navigationMode;
+        private bool vehicleShown;
 
         public GuideLayers(SinglePrecisionScreenFactory screenFactory, ImageFactory imageFactory) : base(screenFactory, imageFactory)
         {
@@ -39,9 +39,21 @@ namespace Solribex.Presentation.View.Components.Guide
             InvalidateDraw();
         }
 
-        public void SetVehiclePosition(Position2D position)
+        /// <summary>
+        /// While on, the view keeps the selected vehicle in its middle.
+        /// </summary>
+        public bool NavigationMode { get; private set; }
+
+        /// <summary>
+        /// The vehicles, by number, each with where it is; the last is the selected one.
+        /// </summary>
+        protected List<(Vehicle Vehicle, Position2D Position)> Vehicles { get; } = new List<(Vehicle, Position2D)> { (new Vehicle(), Position2D.Zero) };
+
+        /// <param name="vehicleIndex">The vehicle's number; -1 for the selected one.</param>
+        public void SetVehiclePosition(Position2D position, int vehicleIndex = -1)
         {
-            vehiclePosition = position;
+            int k = IndexOf(vehicleIndex);
+            Vehicles[k] = (Vehicles[k].Vehicle, position);
             InvalidateDraw();
         }
 
@@ -54,29 +66,36 @@ namespace Solribex.Presentation.View.Components.Guide
         /// <summary>
         /// Turns the vehicle to the heading, in degrees clockwise from north.
         /// </summary>
-        public void RotateVehicleCompas(ArcDegree angle)
+        /// <param name="vehicleIndex">The vehicle's number; -1 for the selected one.</param>
+        public void RotateVehicleCompas(ArcDegree angle, int vehicleIndex = -1)
         {
-            vehicle.Heading = angle;
+            VehicleAt(vehicleIndex).Heading = angle;
+            InvalidateDraw();
+        }
+
+        public void SetNavigationMode(bool mode)
+        {
+            NavigationMode = mode;
             InvalidateDraw();
         }
 
         /// <summary>
-        /// While on, the view keeps the vehicle in its middle.
+        /// The vehicle of the number; -1 for the selected one.
         /// </summary>
-        public void SetNavigationMode(bool mode)
-        {
-            navigationMode = mode;
-            InvalidateDraw();
-        }
+        protected Vehicle VehicleAt(int vehicleIndex) => Vehicles[IndexOf(vehicleIndex)].Vehicle;
 
         protected override void Draw(DoublePrecisionScreen screen)
         {
-            vehicle.SetPosition(Projection.ToMetres(vehiclePosition));
-            if (navigationMode)
-                View.Center = vehicle.Position;
+            foreach (var (vehicle, position) in Vehicles)
+                vehicle.SetPosition(Projection.ToMetres(position));
+            if (NavigationMode && Vehicles.Count > 0)
+                View.Center = VehicleAt(-1).Position;
             base.Draw(screen);
             if (vehicleShown)
-                vehicle.Draw(screen);
+                foreach (var (vehicle, _) in Vehicles)
+                    vehicle.Draw(screen);
         }
+
+        private int IndexOf(int vehicleIndex) => vehicleIndex < 0 ? Vehicles.Count - 1 : vehicleIndex;
     }
 }

@@ -24,8 +24,8 @@ namespace Solribex.Presentation.View.Components.Maps
         {
         }
 
-        /// <param name="cellWidth">Metres between the north-south lines.</param>
-        /// <param name="cellHeight">Metres between the east-west lines.</param>
+        /// <param name="cellWidth">Metres between the north-south lines; 0 for none.</param>
+        /// <param name="cellHeight">Metres between the east-west lines; 0 for none.</param>
         /// <param name="thickness">The lines' thickness in metres.</param>
         public MapGrid(double cellWidth, double cellHeight, double thickness)
         {
@@ -43,15 +43,15 @@ namespace Solribex.Presentation.View.Components.Maps
         public void Draw(DoublePrecisionScreen screen, Point2D min, Point2D max)
         {
             double stepX = cellWidth, stepY = cellHeight;
-            while (Math.Max((max.X - min.X) / stepX, (max.Y - min.Y) / stepY) > MaxLines)
+            while ((stepX > 0 && (max.X - min.X) / stepX > MaxLines) || (stepY > 0 && (max.Y - min.Y) / stepY > MaxLines))
             {
                 stepX *= 2;
                 stepY *= 2;
             }
             float pixels = Math.Max(1, screen.ToPixels(thickness));
-            for (double x = Math.Ceiling(min.X / stepX) * stepX; x <= max.X; x += stepX)
+            for (double x = Math.Ceiling(min.X / stepX) * stepX; stepX > 0 && x <= max.X; x += stepX)
                 screen.DrawLine(new Point2D(x, min.Y), new Point2D(x, max.Y), GridColor, pixels);
-            for (double y = Math.Ceiling(min.Y / stepY) * stepY; y <= max.Y; y += stepY)
+            for (double y = Math.Ceiling(min.Y / stepY) * stepY; stepY > 0 && y <= max.Y; y += stepY)
                 screen.DrawLine(new Point2D(min.X, y), new Point2D(max.X, y), GridColor, pixels);
         }
     }

@@ -72,13 +72,19 @@ namespace Solribex.Presentation.View.Components.Maps
         }
 
         /// <summary>
+        /// The map point that lies right metres to the right of the point and forward metres ahead
+        /// of it, facing the heading.
+        /// </summary>
+        public static Point2D Offset(Point2D point, ArcDegree heading, double right, double forward)
+        {
+            double sin = Math.Sin(heading.Radians), cos = Math.Cos(heading.Radians);
+            return new Point2D(point.X + right * cos + forward * sin, point.Y - right * sin + forward * cos);
+        }
+
+        /// <summary>
         /// The map point that lies right metres to the right of the vehicle's middle and forward
         /// metres ahead of it.
         /// </summary>
-        private Point2D At(double right, double forward)
-        {
-            double sin = Math.Sin(Heading.Radians), cos = Math.Cos(Heading.Radians);
-            return new Point2D(Position.X + right * cos + forward * sin, Position.Y - right * sin + forward * cos);
-        }
+        private Point2D At(double right, double forward) => Offset(Position, Heading, right, forward);
     }
 }

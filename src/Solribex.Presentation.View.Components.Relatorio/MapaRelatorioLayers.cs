@@ -6,6 +6,7 @@ using Solribex.Drawing.Application.Screens.DoublePrecision;
 using Solribex.Drawing.Application.Screens.SinglePrecision;
 using Solribex.Drawing.Presentation;
 using Solribex.Mathematics.Model.Geographic;
+using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 using Solribex.Presentation.View.Components.Maps;
 
 namespace Solribex.Presentation.View.Components.Relatorio
@@ -41,6 +42,17 @@ namespace Solribex.Presentation.View.Components.Relatorio
         /// Places latitudes and longitudes in metres; about Greenwich until the first layer.
         /// </summary>
         protected GeoProjection Projection { get; private set; } = GeoProjection.Greenwich;
+
+        /// <summary>
+        /// Every layer the map draws, bottom first, and fits the view to.
+        /// </summary>
+        protected virtual IEnumerable<TelemetryLayer> AllLayers => layers.SelectMany(ofKind => ofKind);
+
+        /// <summary>
+        /// The scale, in pixels a metre, at which the view shows the layers while it follows them;
+        /// 0 fits them into the view.
+        /// </summary>
+        protected virtual double CentredScale => 0;
 
         /// <summary>
         /// Adds a layer of dots size metres across, the k-th point with the k-th readings.
@@ -199,18 +211,37 @@ namespace Solribex.Presentation.View.Components.Relatorio
                 layer.Draw(screen);
         }
 
-        private IEnumerable<TelemetryLayer> AllLayers => layers.SelectMany(ofKind => ofKind);
+        /// <summary>
+        /// The telemetry layers of the kind, in the order they were made.
+        /// </summary>
+        protected List<TelemetryLayer> Of(TelemetryKind kind) => layers[(int)kind];
 
-        private List<TelemetryLayer> Of(TelemetryKind kind) => layers[(int)kind];
-
-        private void AddLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, double size)
+        /// <summary>
+        /// A layer of the shapes with their readings, not yet drawn; the first layer of a map
+        /// without layers takes the projection's meridian from its shapes.
+        /// </summary>
+        protected TelemetryLayer NewLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, double size)
         {
             var positions = shapes.ToList();
             if (!AllLayers.Any())
                 Projection = new GeoProjection(GeoProjection.MiddleMeridian(positions.SelectMany(shape => shape).Select(position => position.Longitude.Degree.Value)));
             var layer = new TelemetryLayer(kind, Projection, legend, sensorIndex);
             layer.Add(positions, readings, size);
-            Of(kind).Add(layer);
+            return layer;
+        }
+
+        /// <summary>
+        /// Fits the view to the ground once, no longer following the layers.
+        /// </summary>
+        protected void FitTo(IEnumerable<Point2D> ground)
+        {
+            fitting = false;
+            View.Fit(ground);
+        }
+
+        private void AddLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, double size)
+        {
+            Of(kind).Add(NewLayer(kind, shapes, readings, legend, sensorIndex, size));
             InvalidateDraw();
         }
 
@@ -246,6 +277,6 @@ namespace Solribex.Presentation.View.Components.Relatorio
             fitting = false;
         }
 
-        private void FitToLayers() => View.Fit(AllLayers.SelectMany(layer => layer.Vertices));
+        private void FitToLayers() => View.Fit(AllLayers.SelectMany(layer => layer.Vertices), CentredScale);
     }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Index.KdTree;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
 using Solribex.Mathematics.Model.Drawing;
 using Solribex.Mathematics.Model.Geographic;
@@ -12,7 +15,8 @@ namespace Solribex.Presentation.View.Components.Relatorio
     /// A layer of telemetry shapes placed in metres by a projection: dots of a diameter in metres,
     /// lines, or polygons filled and outlined as a ShapeMapLayer's. Each shape is painted in the
     /// legend's colour for its reading of the sensor numbered SensorIndex; a shape without
-    /// readings, or in a layer without a legend, in PlainColor.
+    /// readings, or in a layer without a legend, in PlainColor. A hidden layer is not drawn. Its
+    /// vertices are kept in a k-d tree for finding the one nearest a point.
     /// </summary>
     public class TelemetryLayer
     {
@@ -20,6 +24,9 @@ namespace Solribex.Presentation.View.Components.Relatorio
 
         private readonly GeoProjection projection;
         private readonly List<(Point2D[] Vertices, Sensors Readings, double Size)> shapes = new List<(Point2D[], Sensors, double)>();
+
+        // Each vertex by shape and place in it; built when first searched after a change.
+        private KdTree<Tuple<int, int>> tree;
 
         public TelemetryLayer(TelemetryKind kind, GeoProjection projection, LegendWithPaint legend, int sensorIndex)
         {
@@ -33,6 +40,8 @@ namespace Solribex.Presentation.View.Components.Relatorio
         public LegendWithPaint Legend { get; private set; }
 
         public int SensorIndex { get; private set; }
+
+        public bool Visible { get; set; } = true;
 
         /// <summary>
         /// Every point of the shapes, in metres.
@@ -57,6 +66,60 @@ namespace Solribex.Presentation.View.Components.Relatorio
                 shapes.Add((shape.Select(projection.ToMetres).ToArray(), k < readings.Count ? readings[k] : null, size));
                 k++;
             }
+            tree = null;
+        }
+
+        public void Clear()
+        {
+            shapes.Clear();
+            tree = null;
+        }
+
+        /// <summary>
+        /// A layer alike with vertices of its own, to change apart from this one.
+        /// </summary>
+        public TelemetryLayer Copy()
+        {
+            var copy = new TelemetryLayer(Kind, projection, Legend, SensorIndex) { Visible = Visible };
+            copy.shapes.AddRange(shapes.Select(shape => ((Point2D[])shape.Vertices.Clone(), shape.Readings, shape.Size)));
+            return copy;
+        }
+
+        /// <summary>
+        /// The vertex nearest the point in metres, by its shape's number and its place in the
+        /// shape, with how far it is; none in an empty layer.
+        /// </summary>
+        public (int Shape, int Vertex, double Distance)? Nearest(Point2D point)
+        {
+            if (tree == null)
+            {
+                tree = new KdTree<Tuple<int, int>>();
+                for (int k = 0; k < shapes.Count; k++)
+                    for (int j = 0; j < shapes[k].Vertices.Length; j++)
+                        tree.Insert(new Coordinate(shapes[k].Vertices[j].X, shapes[k].Vertices[j].Y), Tuple.Create(k, j));
+            }
+            var node = tree.NearestNeighbor(new Coordinate(point.X, point.Y));
+            if (node == null) return null;
+            return (node.Data.Item1, node.Data.Item2, node.Coordinate.Distance(new Coordinate(point.X, point.Y)));
+        }
+
+        /// <summary>
+        /// Every vertex of the shape, in metres.
+        /// </summary>
+        public IReadOnlyList<Point2D> VerticesOf(int shape) => shapes[shape].Vertices;
+
+        /// <summary>
+        /// Moves the vertex of the shape to the point in metres, and with it any vertex of the
+        /// shape at the same place (the closing point of a ring).
+        /// </summary>
+        public void MoveVertex(int shape, int vertex, Point2D to)
+        {
+            var vertices = shapes[shape].Vertices;
+            var from = vertices[vertex];
+            for (int j = 0; j < vertices.Length; j++)
+                if (vertices[j].X == from.X && vertices[j].Y == from.Y)
+                    vertices[j] = to;
+            tree = null;
         }
 
         /// <summary>
@@ -71,6 +134,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
         /// </summary>
         public void Draw(DoublePrecisionScreen screen)
         {
+            if (!Visible) return;
             foreach (var (vertices, readings, size) in shapes)
             {
                 var color = Legend == null || readings == null ? PlainColor : Legend.ColorOf(readings[SensorIndex]);
