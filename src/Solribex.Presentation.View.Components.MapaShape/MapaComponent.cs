@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
@@ -30,7 +31,8 @@ namespace Solribex.Presentation.View.Components.MapaShape
     /// at zoom level ZoomValueDefault, as web maps number their levels. While the layers are
     /// edited, editable copies of the marking layers are drawn in their place: a touch selects the
     /// shape with the vertex nearest it, and a press near a vertex of that shape drags the vertex.
-    /// Each change asks for its own repaint.
+    /// A moving touch and a press tell the latitude and longitude under them as text. Each change
+    /// asks for its own repaint.
     /// </summary>
     public class MapaComponent : GuideLayers
     {
@@ -185,6 +187,13 @@ namespace Solribex.Presentation.View.Components.MapaShape
             }
         }
 
+        /// <summary>
+        /// Told the latitude and longitude under a moving touch, and of a pressed point, as text.
+        /// </summary>
+        public Action<string, string> SetLatitudeAndLongitudeTextAction { get; set; }
+
+        public Action<string, string> SetLatitudeAndLongitudeTextClickPointAction { get; set; }
+
         protected override IEnumerable<TelemetryLayer> AllLayers =>
             base.AllLayers.Concat((LayerEditableCreated ? editable : marking).SelectMany(ofKind => ofKind));
 
@@ -225,6 +234,15 @@ namespace Solribex.Presentation.View.Components.MapaShape
             InvalidateDraw();
         }
 
+        /// <summary>
+        /// Removes the vehicle of the number; those after it take the numbers one lower.
+        /// </summary>
+        public void ClearSpecificVehicle(int vehicleIndex)
+        {
+            Vehicles.RemoveAt(vehicleIndex);
+            InvalidateDraw();
+        }
+
         public void SetSelectedVehiclePosition(Position2D position) => SetVehiclePosition(position);
 
         /// <summary>
@@ -242,12 +260,21 @@ namespace Solribex.Presentation.View.Components.MapaShape
             RotateVehicleCompas(new ArcDegree(VehicleAt(vehicleIndex).Heading.Value + angleIncrement.Value), vehicleIndex);
 
         /// <summary>
-        /// Makes a marking layer of dots a metre across, the k-th point with the k-th readings
+        /// Turns the vehicle's front wheels by the angle from its heading, clockwise positive.
+        /// </summary>
+        public void TurnVehicleWheels(ArcDegree angle, int vehicleIndex)
+        {
+            VehicleAt(vehicleIndex).WheelAngle = angle;
+            InvalidateDraw();
+        }
+
+        /// <summary>
+        /// Makes a marking layer of dots size metres across, the k-th point with the k-th readings
         /// painted by the legend, as a new layer (layerIndex -1) or in place of the layer of that
         /// number; centralize fits the view to it.
         /// </summary>
-        public void CriarLayerShapePontosKdTree(Collection<Position2D> points, Collection<Sensors> sensoresPoints, LegendWithPaint legendaStrategy, int legendaSensorIndex, bool centralize, int layerIndex) =>
-            CriarLayer(Points, points.Select(point => new[] { point }), sensoresPoints, legendaStrategy, legendaSensorIndex, centralize, layerIndex, 1);
+        public void CriarLayerShapePontosKdTree(Collection<Position2D> points, Collection<Sensors> sensoresPoints, LegendWithPaint legendaStrategy, int legendaSensorIndex, bool centralize, int layerIndex, float size = 1) =>
+            CriarLayer(Points, points.Select(point => new[] { point }), sensoresPoints, legendaStrategy, legendaSensorIndex, centralize, layerIndex, size);
 
         public void CriarLayerShapePolyLineKdTree(Collection<GeoPolyLine2D> geoPolyLine, Collection<Sensors> sensoresArestas, LegendWithPaint legendaStrategy, int legendaSensorIndex, bool centralize, int layerIndex) =>
             CriarLayer(Lines, geoPolyLine, sensoresArestas, legendaStrategy, legendaSensorIndex, centralize, layerIndex, 0);
@@ -440,6 +467,9 @@ namespace Solribex.Presentation.View.Components.MapaShape
         {
             if (lastScreen == null) return;
             var ground = lastScreen.ToCoordinates(x, y);
+            var position = Projection.ToPosition(ground);
+            var tell = action == TouchAction.Pressed ? SetLatitudeAndLongitudeTextClickPointAction : action == TouchAction.Moved ? SetLatitudeAndLongitudeTextAction : null;
+            tell?.Invoke(Text(position.Latitude), Text(position.Longitude));
             if (action == TouchAction.Pressed && LayerEditableCreated)
                 Press(ground);
             else if (action == TouchAction.Moved && selected is var (layer, shape) && dragged is int vertex)
@@ -476,6 +506,8 @@ namespace Solribex.Presentation.View.Components.MapaShape
         }
 
         private static List<TelemetryLayer>[] NoLayers() => new[] { new List<TelemetryLayer>(), new List<TelemetryLayer>(), new List<TelemetryLayer>() };
+
+        private static string Text(GeoCoordinate coordinate) => coordinate.Degree.Value.ToString("F6", CultureInfo.InvariantCulture);
 
         private void CriarLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, bool centralize, int layerIndex, double size)
         {

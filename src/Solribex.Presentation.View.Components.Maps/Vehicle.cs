@@ -7,8 +7,9 @@ using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 namespace Solribex.Presentation.View.Components.Maps
 {
     /// <summary>
-    /// A vehicle on a map in metres: a body pointing along its heading and, once configured, the
-    /// implement it tows behind it, as wide as set and split into its sections.
+    /// A vehicle on a map in metres: a body pointing along its heading with its front wheels turned
+    /// by their angle and, once configured, the implement it tows behind it, as wide as set and
+    /// split into its sections.
     /// </summary>
     public class Vehicle
     {
@@ -18,7 +19,13 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public const double Length = 4, Width = 2.5, HitchLength = 1, ImplementDepth = 1.5;
 
-        private static readonly Color BodyColor = Colors.Yellow, OutlineColor = new Color(0, 0, 0), HitchColor = new Color(160, 160, 160);
+        /// <summary>
+        /// A front wheel's width and length, and how far ahead of the body's middle the front axle
+        /// lies, in metres.
+        /// </summary>
+        public const double WheelWidth = 0.5, WheelLength = 1.1, FrontAxle = 0.8;
+
+        private static readonly Color BodyColor = Colors.Yellow, OutlineColor = new Color(0, 0, 0), HitchColor = new Color(160, 160, 160), WheelColor = new Color(40, 40, 40);
 
         private double implementWidth;
         private int sections;
@@ -33,6 +40,11 @@ namespace Solribex.Presentation.View.Components.Maps
         /// Where the body points, in degrees clockwise from north.
         /// </summary>
         public ArcDegree Heading { get; set; }
+
+        /// <summary>
+        /// How far the front wheels are turned from the heading, in degrees, clockwise positive.
+        /// </summary>
+        public ArcDegree WheelAngle { get; set; }
 
         public void SetPosition(Point2D position) => Position = position;
 
@@ -62,6 +74,16 @@ namespace Solribex.Presentation.View.Components.Maps
                     screen.FillPolygon(outline, implementColor);
                     screen.DrawPolyline(outline, OutlineColor, 1, true);
                 }
+            }
+            var wheelHeading = new ArcDegree(Heading.Value + WheelAngle.Value);
+            foreach (double side in new[] { -1.0, 1.0 })
+            {
+                var hub = At(side * (Width + WheelWidth) / 2, FrontAxle);
+                screen.FillPolygon(new[]
+                {
+                    Offset(hub, wheelHeading, -WheelWidth / 2, WheelLength / 2), Offset(hub, wheelHeading, WheelWidth / 2, WheelLength / 2),
+                    Offset(hub, wheelHeading, WheelWidth / 2, -WheelLength / 2), Offset(hub, wheelHeading, -WheelWidth / 2, -WheelLength / 2)
+                }, WheelColor);
             }
             var body = new[]
             {
