@@ -7,7 +7,7 @@ using Solribex.Mathematics.Model.Geographic;
 
 using Xamarin.Forms;
 using Solribex.Mathematics.Model.GeoMapping;
-using Solribex.Presentation.View.Components.Soil;
+using Solribex.Presentation.View.Components.MapaShape;
 
 namespace Solribex.Presentation.View.Components.XamarinForms
 {
@@ -141,13 +141,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         public SoilUI() : base(true)
         {
+            // The coordinate setters are stored in static events, so they are shared by all SoilUI
+            // instances. These fields hold whatever the most recent constructor assigned. They are
+            // set before the component, so MapaComponentChanged hands them to it.
+            SetLatitudeAndLongitudeTextDelegate = SetLatitudeAndLongitudeText;
+            SetLatitudeAndLongitudeTextClickPointActionDelegate = SetClickPointLatitudeAndLongitudeText;            
             // The component is created with the SkiaSharp single-precision screen and image
             // factories. Every forwarding method below assumes that MapaComponent is not null.
             MapaComponent = new MapaComponent(new Drawing.Engine.SkiaSharp.Screens.SinglePrecision.SkiaSinglePrecisionScreenFactory(), new Drawing.Engine.SkiaSharp.SkiaImageFactory());
-            // The coordinate setters are stored in static events, so they are shared by all SoilUI
-            // instances. These fields hold whatever the most recent constructor assigned.
-            SetLatitudeAndLongitudeTextDelegate = SetLatitudeAndLongitudeText;
-            SetLatitudeAndLongitudeTextClickPointActionDelegate = SetClickPointLatitudeAndLongitudeText;            
         }
 
         /// <summary>
@@ -173,7 +174,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         public void ClearAllArestas()
         {
-            MapaComponent.ClearAllArestas();
+            MapaComponent.ClearAllPolyLines();
         }
         /// <summary>
         /// Limpa todos os polígonos criados em memória
@@ -192,7 +193,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="legendaStrategy">Estrategia para a legenda de saber qual é color-range será passado para o point representadando o sensor.</param>        
         /// <param name="legendaSensorIndex">Indice do sensor que será usado para os calculos da legenda com as regras de <paramref name="legendaStrategy"/>.</param>
         /// <param name="size">representa o tamanho do ponto, caso os ponto demorem um pouco para aparecer, o size deve aumentar</param>
-        public void AddTelemetriaPontoal(Collection<Position2D> points, Collection<Relatorio.Sensores> sensoresPoints, Relatorio.Strategies.LegendaStrategy legendaStrategy, int legendaSensorIndex = 0, float size = 1)
+        public void AddTelemetriaPontoal(Collection<Position2D> points, Collection<Relatorio.Sensors> sensoresPoints, Relatorio.LegendWithPaint legendaStrategy, int legendaSensorIndex = 0, float size = 1)
         {
             // The points and their sensor readings are passed through unchanged, so pairing the
             // readings with the points is left to the component.
@@ -205,7 +206,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="sensoresArestas">Valor medidos pelo sensor.</param>
         /// <param name="legendaStrategy">Estrategia para a legenda de saber qual é color-range será passado para a aresta representadando o sensor.</param>
         /// <param name="legendaSensorIndex">Indice do sensor que será usado para os calculos da legenda com as regras de <paramref name="legendaStrategy"/>.</param>
-        public void AddTelemetriaIntermitente(Collection<GeoEdge2D> arestas, Collection<Relatorio.Sensores> sensoresArestas, Relatorio.Strategies.LegendaStrategy legendaStrategy, int legendaSensorIndex = 0)
+        public void AddTelemetriaIntermitente(Collection<GeoPolyLine2D> arestas, Collection<Relatorio.Sensors> sensoresArestas, Relatorio.LegendWithPaint legendaStrategy, int legendaSensorIndex = 0)
         {
             MapaComponent.AddTelemetriaIntermitente(arestas, sensoresArestas, legendaStrategy, legendaSensorIndex);
         }
@@ -216,7 +217,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="sensoresPolygonos">Valor medidos pelo sensor.</param>
         /// <param name="legendaStrategy">Estrategia para a legenda de saber qual é color-range será passado para o poligono representadando o sensor.</param>
         /// <param name="legendaSensorIndex">Indice do sensor que será usado para os calculos da legenda com as regras de <paramref name="legendaStrategy"/>.</param>
-        public void AddTelemetriaContinua(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensores> sensoresPolygonos, Relatorio.Strategies.LegendaStrategy legendaStrategy, int legendaSensorIndex = 0)
+        public void AddTelemetriaContinua(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensors> sensoresPolygonos, Relatorio.LegendWithPaint legendaStrategy, int legendaSensorIndex = 0)
         {
             MapaComponent.AddTelemetriaContinua(geoPoly, sensoresPolygonos, legendaStrategy, legendaSensorIndex);
         }
@@ -228,7 +229,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="points">Pontos referente a posição.</param>
         /// <param name="sensoresPoints">Valores medidos pelo sensor.</param>
         /// <param name="size">representa o tamanho do ponto, caso os ponto demorem um pouco para aparecer, o size deve aumentar</param>
-        public void AddToLayerPontos(Collection<Position2D> points, Collection<Relatorio.Sensores> sensoresPoints, float size)
+        public void AddToLayerPontos(Collection<Position2D> points, Collection<Relatorio.Sensors> sensoresPoints, float size)
         {
             MapaComponent.AddToLayerPontos(points, sensoresPoints, size);
         }
@@ -238,9 +239,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         /// <param name="geoEdge">Arestas referente a posição.</param>
         /// <param name="sensoresArestas">Valores medidos pelo sensor.</param>
-        public void AddToLayerArestas(Collection<GeoEdge2D> geoEdge, Collection<Relatorio.Sensores> sensoresArestas)
+        public void AddToLayerArestas(Collection<GeoPolyLine2D> geoEdge, Collection<Relatorio.Sensors> sensoresArestas)
         {
-            MapaComponent.AddToLayerArestas(geoEdge, sensoresArestas);
+            MapaComponent.AddToLayerPolyLine(geoEdge, sensoresArestas);
         }
 
         /// <summary>
@@ -248,7 +249,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         /// <param name="geoPoly">Polígonos que são utilizados para posição com um range de latitude e longetude.</param>
         /// <param name="sensoresPolygonos">Valores medidos pelo sensor.</param>
-        public void AddToLayerPolygonos(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensores> sensoresPolygonos)
+        public void AddToLayerPolygonos(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensors> sensoresPolygonos)
         {
             MapaComponent.AddToLayerPolygonos(geoPoly, sensoresPolygonos);
         }
@@ -260,9 +261,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="points">Pontos referente a posição.</param>
         /// <param name="sensoresPoints">Valores medidos pelo sensor.</param>
         /// <param name="size">representa o tamanho do ponto, caso os ponto demorem um pouco para aparecer, o size deve aumentar</param>
-        public void AddToLayerPontosKdTree(Collection<Position2D> points, Collection<Relatorio.Sensores> sensoresPoints, float size)
+        public void AddToLayerPontosKdTree(Collection<Position2D> points, Collection<Relatorio.Sensors> sensoresPoints, float size)
         {
-            MapaComponent.AddToLayerPontosKdTree(points, sensoresPoints, size);
+            MapaComponent.CriarLayerShapePontosKdTree(points, sensoresPoints, null, 0, false, -1, size);
         }
 
         /// <summary>
@@ -270,9 +271,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         /// <param name="geoEdge">Arestas referente a posição.</param>
         /// <param name="sensoresArestas">Valores medidos pelo sensor.</param>
-        public void AddToLayerArestasKdTree(Collection<GeoEdge2D> geoEdge, Collection<Relatorio.Sensores> sensoresArestas)
+        public void AddToLayerArestasKdTree(Collection<GeoPolyLine2D> geoEdge, Collection<Relatorio.Sensors> sensoresArestas)
         {
-            MapaComponent.AddToLayerArestasKdTree(geoEdge, sensoresArestas);
+            MapaComponent.CriarLayerShapePolyLineKdTree(geoEdge, sensoresArestas, null, 0, false, -1);
         }
 
         /// <summary>
@@ -280,9 +281,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         /// <param name="geoPoly">Polígonos que são utilizados para posição com um range de latitude e longetude.</param>
         /// <param name="sensoresPolygonos">Valores medidos pelo sensor.</param>
-        public void AddToLayerPolygonosKdTree(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensores> sensoresPolygonos)
+        public void AddToLayerPolygonosKdTree(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensors> sensoresPolygonos)
         {
-            MapaComponent.AddToLayerPolygonosKdTree(geoPoly, sensoresPolygonos);
+            MapaComponent.CriarLayerShapePolygonosKdTree(geoPoly, sensoresPolygonos, null, 0, false, -1);
         }
 
 
@@ -294,9 +295,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="legendaStrategy">Estrategia para a legenda de saber qual é color-range será passado para o point representadando o sensor.</param>        
         /// <param name="legendaSensorIndex">Indice do sensor que será usado para os calculos da legenda com as regras de <paramref name="legendaStrategy"/>.</param>
         /// <param name="size">representa o tamanho do ponto, caso os ponto demorem um pouco para aparecer, o size deve aumentar</param>
-        public void AddTelemetriaPontoalKdTree(Collection<Position2D> points, Collection<Relatorio.Sensores> sensoresPoints, Relatorio.Strategies.LegendaStrategy legendaStrategy, int legendaSensorIndex = 0, float size=1)
+        public void AddTelemetriaPontoalKdTree(Collection<Position2D> points, Collection<Relatorio.Sensors> sensoresPoints, Relatorio.LegendWithPaint legendaStrategy, int legendaSensorIndex = 0, float size=1)
         {
-            MapaComponent.AddTelemetriaPontoalKdTree(points, sensoresPoints, legendaStrategy, legendaSensorIndex, size);
+            MapaComponent.CriarLayerShapePontosKdTree(points, sensoresPoints, legendaStrategy, legendaSensorIndex, false, -1, size);
         }
         /// <summary>
         /// Adiciona os dados da leitura de telemetria intermitente que serão mostrados no mapa, utilizando KDTree para filtrar os pontos
@@ -305,9 +306,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="sensoresArestas">Valor medidos pelo sensor.</param>
         /// <param name="legendaStrategy">Estrategia para a legenda de saber qual é color-range será passado para a aresta representadando o sensor.</param>
         /// <param name="legendaSensorIndex">Indice do sensor que será usado para os calculos da legenda com as regras de <paramref name="legendaStrategy"/>.</param>
-        public void AddTelemetriaIntermitenteKdTree(Collection<GeoEdge2D> arestas, Collection<Relatorio.Sensores> sensoresArestas, Relatorio.Strategies.LegendaStrategy legendaStrategy, int legendaSensorIndex = 0)
+        public void AddTelemetriaIntermitenteKdTree(Collection<GeoPolyLine2D> arestas, Collection<Relatorio.Sensors> sensoresArestas, Relatorio.LegendWithPaint legendaStrategy, int legendaSensorIndex = 0)
         {
-            MapaComponent.AddTelemetriaIntermitenteKdTree(arestas, sensoresArestas, legendaStrategy, legendaSensorIndex);
+            MapaComponent.CriarLayerShapePolyLineKdTree(arestas, sensoresArestas, legendaStrategy, legendaSensorIndex, false, -1);
         }
         /// <summary>
         /// Adiciona os dados da leitura de telemetria continua que serão mostrados no mapa, utilizando KDTree para filtrar os pontos
@@ -316,9 +317,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="sensoresPolygonos">Valor medidos pelo sensor.</param>
         /// <param name="legendaStrategy">Estrategia para a legenda de saber qual é color-range será passado para o poligono representadando o sensor.</param>
         /// <param name="legendaSensorIndex">Indice do sensor que será usado para os calculos da legenda com as regras de <paramref name="legendaStrategy"/>.</param>
-        public void AddTelemetriaContinuaKdTree(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensores> sensoresPolygonos, Relatorio.Strategies.LegendaStrategy legendaStrategy, int legendaSensorIndex = 0)
+        public void AddTelemetriaContinuaKdTree(Collection<GeoPolygon2D> geoPoly, Collection<Relatorio.Sensors> sensoresPolygonos, Relatorio.LegendWithPaint legendaStrategy, int legendaSensorIndex = 0)
         {
-            MapaComponent.AddTelemetriaContinuaKdTree(geoPoly, sensoresPolygonos, legendaStrategy, legendaSensorIndex);
+            MapaComponent.CriarLayerShapePolygonosKdTree(geoPoly, sensoresPolygonos, legendaStrategy, legendaSensorIndex, false, -1);
         }
 
         /// <summary>
@@ -349,7 +350,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// <param name="vehicleIndex">Indice do veiculo que deve ser alterado </param>
         public void RotateVehicleCompas(Mathematics.Model.Dimensions.PlaneAngle.ArcDegree angle, int vehicleIndex)
         {
-            MapaComponent.RotateVehicleCompas(angle, vehicleIndex);
+            MapaComponent.RotateVehicleCompasAbsoluteAngle(angle, vehicleIndex);
         }
 
         /// <summary>
@@ -372,7 +373,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             // Sections and width are passed on unchanged. The overload without a position leaves
             // placement to the component.
-            MapaComponent.AddVehicle(implementWidth, numberOfSections, position);
+            MapaComponent.AddVehicle(implementWidth, numberOfSections);
+            MapaComponent.SetSelectedVehiclePosition(position);
         }
 
         /// <summary>
@@ -492,15 +494,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                 // Points from a shape map carry no sensor readings, so an empty sensor collection
                 // is passed.
-                soilUI.AddToLayerPontos(points, new Collection<Relatorio.Sensores>(), sizeFloat);
+                soilUI.AddToLayerPontos(points, new Collection<Relatorio.Sensors>(), sizeFloat);
             }
 
-            // Each polyline part becomes one edge running from its first position to its second.
-            // Any further positions in the part are read but not used.
+            // Each polyline part becomes one polyline through all of its positions.
             var plineList = shapeMap.Shapes.OfType<PolyLineShape>().ToList();
             if (plineList.Count > 0)
             {
-                Collection<GeoEdge2D> geoEdge = new Collection<GeoEdge2D>();
+                Collection<GeoPolyLine2D> geoEdge = new Collection<GeoPolyLine2D>();
                 foreach (var pline in plineList)
                 {
                     foreach (var line in pline.PolyLines)
@@ -511,10 +512,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                         {
                             points.Add(new Position2D(point.Y, point.X));
                         }
-                        geoEdge.Add(new GeoEdge2D(points[0], points[1]));
+                        geoEdge.Add(new GeoPolyLine2D(points.ToArray()));
                     }
                 }
-                soilUI.AddToLayerArestas(geoEdge, new Collection<Relatorio.Sensores>());
+                soilUI.AddToLayerArestas(geoEdge, new Collection<Relatorio.Sensors>());
             }
 
             // Every ring of every polygon shape becomes its own GeoPolygon2D, with its positions
@@ -538,7 +539,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                         geoPoly.Add(new GeoPolygon2D(points.ToArray()));
                     }
                 }
-                soilUI.AddToLayerPolygonos(geoPoly, new Collection<Relatorio.Sensores>());
+                soilUI.AddToLayerPolygonos(geoPoly, new Collection<Relatorio.Sensors>());
 
             }
         }
@@ -584,13 +585,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                 // The point size is computed exactly as in the plain handler, so both kinds of
                 // layer draw points at the same scale.
-                soilUI.AddToLayerPontosKdTree(points, new Collection<Relatorio.Sensores>(), sizeFloat);
+                soilUI.AddToLayerPontosKdTree(points, new Collection<Relatorio.Sensors>(), sizeFloat);
             }
 
             var plineList = shapeMap.Shapes.OfType<PolyLineShape>().ToList();
             if (plineList.Count > 0)
             {
-                Collection<GeoEdge2D> geoEdge = new Collection<GeoEdge2D>();
+                Collection<GeoPolyLine2D> geoEdge = new Collection<GeoPolyLine2D>();
                 foreach (var pline in plineList)
                 {
                     foreach (var line in pline.PolyLines)
@@ -601,10 +602,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                         {
                             points.Add(new Position2D(point.Y, point.X));
                         }
-                        geoEdge.Add(new GeoEdge2D(points[0], points[1]));
+                        geoEdge.Add(new GeoPolyLine2D(points.ToArray()));
                     }
                 }
-                soilUI.AddToLayerArestasKdTree(geoEdge, new Collection<Relatorio.Sensores>());
+                soilUI.AddToLayerArestasKdTree(geoEdge, new Collection<Relatorio.Sensors>());
             }
 
             var gPoly = shapeMap.Shapes.OfType<PolygonShape>().ToList();
@@ -626,7 +627,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                         geoPoly.Add(new GeoPolygon2D(points.ToArray()));
                     }
                 }
-                soilUI.AddToLayerPolygonosKdTree(geoPoly, new Collection<Relatorio.Sensores>());
+                soilUI.AddToLayerPolygonosKdTree(geoPoly, new Collection<Relatorio.Sensors>());
 
             }
         }
@@ -688,8 +689,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             SoilUI soilUI = bindable as SoilUI;
             if (soilUI == null || oldValue == newValue) return;
 
-            // The second argument is always true when the mode is toggled through binding.
-            soilUI.MapaComponent.SetPerspectiveMode((bool)newValue, true);
+            soilUI.MapaComponent.SetPerspectiveMode((bool)newValue);
             soilUI.OnPropertyChanged("PerspectiveMode");
         }
 
