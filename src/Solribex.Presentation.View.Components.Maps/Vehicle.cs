@@ -8,10 +8,10 @@ using Solribex.Mathematics.Model.Geometry.DoublePrecision;
 namespace Solribex.Presentation.View.Components.Maps
 {
     /// <summary>
-    /// A vehicle on a map in metres: a body pointing along its heading and, once configured, the
-    /// implement it tows behind it (or carries ahead of it), as wide as set and split into its
-    /// sections, each on or off. As it moves, the ground that its active sections pass over is
-    /// worked.
+    /// A vehicle on a map in metres: a body pointing along its heading with its front wheels turned
+    /// by their angle and, once configured, the implement it tows behind it (or carries ahead of
+    /// it), as wide as set and split into its sections, each on or off. As it moves, the ground
+    /// that its active sections pass over is worked.
     /// </summary>
     public class Vehicle
     {
@@ -21,7 +21,13 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public const double Length = 4, Width = 2.5, HitchLength = 1, ImplementDepth = 1.5;
 
-        private static readonly Color BodyColor = Colors.Yellow, OutlineColor = new Color(0, 0, 0), HitchColor = new Color(160, 160, 160);
+        /// <summary>
+        /// A front wheel's width and length, and how far ahead of the body's middle the front axle
+        /// lies, in metres.
+        /// </summary>
+        public const double WheelWidth = 0.5, WheelLength = 1.1, FrontAxle = 0.8;
+
+        private static readonly Color BodyColor = Colors.Yellow, OutlineColor = new Color(0, 0, 0), HitchColor = new Color(160, 160, 160), WheelColor = new Color(40, 40, 40);
 
         private readonly List<bool> active = new List<bool>();
         private readonly List<Point2D[]> worked = new List<Point2D[]>();
@@ -38,6 +44,11 @@ namespace Solribex.Presentation.View.Components.Maps
         /// Where the body points, in degrees clockwise from north.
         /// </summary>
         public ArcDegree Heading { get; set; }
+
+        /// <summary>
+        /// How far the front wheels are turned from the heading, in degrees, clockwise positive.
+        /// </summary>
+        public ArcDegree WheelAngle { get; set; }
 
         /// <summary>
         /// The body's length along the heading and its width across it, in metres.
@@ -146,6 +157,16 @@ namespace Solribex.Presentation.View.Components.Maps
                     var (left, right) = SectionSpan(k);
                     Fill(screen, Box(left, right, front - sectionOffset, front - sectionOffset - sectionDepth), IsActive(k) ? activeColor : inactiveColor);
                 }
+            }
+            var wheelHeading = new ArcDegree(Heading.Value + WheelAngle.Value);
+            foreach (double side in new[] { -1.0, 1.0 })
+            {
+                var hub = At(side * (BodyWidth + WheelWidth) / 2, FrontAxle);
+                screen.FillPolygon(new[]
+                {
+                    hub.Ahead(wheelHeading, -WheelWidth / 2, WheelLength / 2), hub.Ahead(wheelHeading, WheelWidth / 2, WheelLength / 2),
+                    hub.Ahead(wheelHeading, WheelWidth / 2, -WheelLength / 2), hub.Ahead(wheelHeading, -WheelWidth / 2, -WheelLength / 2)
+                }, WheelColor);
             }
             var body = new[]
             {
