@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
+using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Mathematics.Model.GeoMapping;
+using Solribex.Mathematics.Model.Geographic;
 using Solribex.Presentation.View.Components.GeoPlan.Data;
 using Solribex.Presentation.View.Components.GeoPlan.Types;
 using Solribex.Presentation.View.Components.Maps;
@@ -59,6 +61,14 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             base.ConfigureMachine(machine);
         }
 
+        /// <summary>
+        /// Projects the plan, and puts the vehicle on the middle.
+        /// </summary>
+        protected override void Project(ArcDegree meridian, Position2D middle)
+        {
+            base.Project(meridian, middle);
+            vehicle.SetPosition(Projection.ToMetres(middle));
+        }
         protected override void OnSettingChanged(string name)
         {
             if (name == nameof(AppGeoPlan.Shapes) || name == nameof(AppGeoPlan.MultiShape))

@@ -21,7 +21,12 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         {
             if (EqualityComparer<T>.Default.Equals(Get<T>(name), value)) return;
             values[name] = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            OnPropertyChanged(name);
         }
+
+        /// <summary>
+        /// Raises PropertyChanged with the name, for a change that no Set makes.
+        /// </summary>
+        protected void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
     }
 }

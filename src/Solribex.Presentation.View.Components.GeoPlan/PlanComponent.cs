@@ -8,6 +8,7 @@ using Solribex.Drawing.Application;
 using Solribex.Drawing.Application.Screens.DoublePrecision;
 using Solribex.Drawing.Presentation;
 using Solribex.Mathematics.Infraestrutura.Shapefile;
+using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Mathematics.Model.Drawing;
 using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Mathematics.Model.Geographic;
@@ -54,7 +55,6 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         private readonly OpenShapeFileDialog openShapeFileDialog;
         private readonly ImageWrapper view2D, view3D, plus, minus, up, down;
         private INotifyCollectionChanged watchedShapes;
-        private GeoProjection projection;
         private List<ObjectShape> composed = new List<ObjectShape>();
         private List<ShapeMapLayer> layers = new List<ShapeMapLayer>();
         private bool suspended, zoomPending;
@@ -87,6 +87,11 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         public ObjectShape SelectedShape { get; private set; }
 
         protected PlanSettings Settings { get; }
+
+        /// <summary>
+        /// Places latitudes and longitudes in metres on the plan; null until Project.
+        /// </summary>
+        protected GeoProjection Projection { get; private set; }
 
         /// <summary>
         /// The shapes of the work, in the order of the shape list; null for none. Shapes added to
@@ -138,9 +143,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
 
         /// <summary>
         /// Composes the plan again from its shapes: all of them, or the selected one when
-        /// MultiShape is off. The first shapes that the plan gets set its projection, about their
-        /// middle meridian, and put the view and the selected machine on the middle of the selected
-        /// shape.
+        /// MultiShape is off. The first shapes of a plan without a projection project it about their
+        /// middle meridian and the middle of the selected shape.
         /// </summary>
         public void ComposeDrawing()
         {
@@ -153,12 +157,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             }
             if (!shapes.Contains(SelectedShape)) SelectedShape = shapes.FirstOrDefault();
             composed = shapes.Where(shape => MultiShape || shape == SelectedShape).ToList();
-            if (projection == null && composed.Count > 0)
-            {
-                projection = new GeoProjection(ShapeMapLayer.CentralMeridian(new ShapeMap(composed.Select(shape => shape.Shape))));
-                view.Center = projection.ToMetres(SelectedShape.Position);
-                SelectedMachine?.SetPosition(view.Center);
-            }
+            if (Projection == null && composed.Count > 0)
+                Project(ShapeMapLayer.CentralMeridian(new ShapeMap(composed.Select(shape => shape.Shape))), SelectedShape.Position);
             Translate();
         }
 
@@ -168,7 +168,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// </summary>
         public void Translate()
         {
-            layers = composed.Select(shape => new ShapeMapLayer(new ShapeMap(new[] { shape.Shape }), point => shape.Place(projection, point),
+            layers = composed.Select(shape => new ShapeMapLayer(new ShapeMap(new[] { shape.Shape }), point => shape.Place(Projection, point),
                 shape == SelectedShape ? SelectedShapeColor : ShapeColor, Settings.PointsToRecoverVisibleEdges)).ToList();
             Follow();
             TryRedraw();
@@ -209,6 +209,28 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             }
             else if (action == TouchAction.Pressed)
                 Buttons().LastOrDefault(button => button.Area.Contains(x, y))?.Press();
+        }
+
+        /// <summary>
+        /// Sets the plan's projection, about the meridian, and centres the view on the middle.
+        /// </summary>
+        protected virtual void Project(ArcDegree meridian, Position2D middle)
+        {
+            Projection = new GeoProjection(meridian);
+            view.Center = Projection.ToMetres(middle);
+        }
+
+        /// <summary>
+        /// Turns the selected machine by the degrees clockwise, then drives it the metres forward.
+        /// </summary>
+        protected virtual void Drive(double forward, double turn) => SelectedMachine.Drive(forward, turn);
+
+        /// <summary>
+        /// Draws what a plan shows on the ground over its shapes and worked ground, under its
+        /// machines, on a screen set to draw in metres.
+        /// </summary>
+        protected virtual void DrawOnGround(DoublePrecisionScreen screen)
+        {
         }
 
         /// <summary>
@@ -257,7 +279,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             if (Settings.CameraView == CameraView.FollowVehicle && SelectedMachine != null)
                 view.Center = SelectedMachine.Position;
             else if (Settings.CameraView == CameraView.FollowShape && SelectedShape != null)
-                view.Center = projection.ToMetres(SelectedShape.Position);
+                view.Center = Projection.ToMetres(SelectedShape.Position);
         }
 
         protected override void Draw(DoublePrecisionScreen screen)
@@ -275,6 +297,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                 layer.Draw(screen, Settings.DrawShapeEdges);
             foreach (var machine in machines)
                 machine.DrawWorked(screen, Settings.SectionDefaultWorkColor);
+            DrawOnGround(screen);
             if (ShowMachines)
                 foreach (var machine in machines)
                     machine.Draw(screen);
@@ -329,7 +352,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             if (Settings.SimulationType == SimulationType.Vehicle && SelectedMachine != null)
             {
                 Settings.HasVehicleInMovement = true;
-                SelectedMachine.Drive(-knob.Value.Y * DriveStep, knob.Value.X * TurnStep);
+                Drive(-knob.Value.Y * DriveStep, knob.Value.X * TurnStep);
                 Translate();
             }
             else

@@ -78,8 +78,17 @@ namespace Solribex.Presentation.View.Components.Maps
         /// </summary>
         public void Drive(double forward, double turn)
         {
+            var (position, heading) = Destination(forward, turn);
+            MoveTo(position, heading);
+        }
+
+        /// <summary>
+        /// Where Drive would take the vehicle, and where it would head there.
+        /// </summary>
+        public (Point2D Position, ArcDegree Heading) Destination(double forward, double turn)
+        {
             var heading = new ArcDegree(Heading.Value + turn);
-            MoveTo(Position.Ahead(heading, 0, forward), heading);
+            return (Position.Ahead(heading, 0, forward), heading);
         }
 
         /// <summary>

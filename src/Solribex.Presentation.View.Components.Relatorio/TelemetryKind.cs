@@ -7,6 +7,8 @@ namespace Solribex.Presentation.View.Components.Relatorio
     {
         Polygons,
         Lines,
-        Points
+        Points,
+        /// <summary>Marks of one size in pixels at whatever zoom, as of alarms (the report map makes none).</summary>
+        Markers
     }
 }

@@ -10,13 +10,18 @@ namespace Solribex.Presentation.View.Components.Relatorio
 {
     /// <summary>
     /// A layer of telemetry shapes placed in metres by a projection: dots of a diameter in metres,
-    /// lines, or polygons filled and outlined as a ShapeMapLayer's. Each shape is painted in the
+    /// lines, polygons filled and outlined as a ShapeMapLayer's, or markers (outlined dots
+    /// MarkerDiameter pixels across, whatever the zoom). Each shape is painted in the
     /// legend's colour for its reading of the sensor numbered SensorIndex; a shape without
     /// readings, or in a layer without a legend, in PlainColor.
     /// </summary>
     public class TelemetryLayer
     {
         public static readonly Color PlainColor = new Color(0, 200, 255);
+
+        public const float MarkerDiameter = 12;
+
+        private static readonly Color MarkerOutline = new Color(0, 0, 0);
 
         private readonly GeoProjection projection;
         private readonly List<(Point2D[] Vertices, Sensors Readings, double Size)> shapes = new List<(Point2D[], Sensors, double)>();
@@ -78,6 +83,10 @@ namespace Solribex.Presentation.View.Components.Relatorio
                 {
                     case TelemetryKind.Points:
                         screen.FillCircle(vertices[0], screen.ToPixels(size) / 2, color);
+                        break;
+                    case TelemetryKind.Markers:
+                        screen.FillCircle(vertices[0], MarkerDiameter / 2, color);
+                        screen.DrawCircle(vertices[0], MarkerDiameter / 2, MarkerOutline, 2);
                         break;
                     case TelemetryKind.Lines:
                         screen.DrawPolyline(vertices, color, ShapeMapLayer.LineThickness, false);
