@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Solribex.Drawing.Application;
+using Solribex.Drawing.Application.Screens.DoublePrecision;
+using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
+using Solribex.Mathematics.Model.GeoMapping;
+using Solribex.Mathematics.Model.Geographic;
+using Solribex.Presentation.View.Components.GeoPlan;
+using Solribex.Presentation.View.Components.GeoPlan.Data;
+using Solribex.Presentation.View.Components.GeoWorker.Types;
+using Solribex.Presentation.View.Components.GeoWorker.WorkerSettings;
+using Solribex.Presentation.View.Components.Maps;
+using Solribex.Presentation.View.Components.Relatorio;
+
+namespace Solribex.Presentation.View.Components.GeoWorker
+{
+    /// <summary>
+    /// The work management plan of WorkerManagementUI: a plan drawn from the settings of its
+    /// Worker, with the Worker's shapes and a machine for each of its DeviceWorkings, shaped by the
+    /// DeviceWorking… settings, its sections on or off as the machine's Sections say, and standing
+    /// where ChangeDeviceWorkingPosition last placed it (at first where the machine was when it
+    /// joined DeviceWorkings). Over the ground it draws the telemetry of the controller last given to
+    /// ShowTelemetries, each group while its Show… setting is on. The selected machine is the
+    /// first DeviceWorkingSim, or without one the first machine; the joystick is always shown. The
+    /// first shapes, machines or telemetry of a plan without a projection project it.
+    /// </summary>
+    public class WorkManagement : PlanComponent
+    {
+        /// <summary>
+        /// The diameter in metres of the dots of pontual telemetry.
+        /// </summary>
+        public const double DotSize = 2;
+
+        private readonly Dictionary<DeviceWorking, Machine> machines = new Dictionary<DeviceWorking, Machine>();
+        private List<(Func<bool> Shown, TelemetryLayer Layer)> telemetries = new List<(Func<bool>, TelemetryLayer)>();
+
+        public WorkManagement(DoublePrecisionScreenFactory screenFactory, ImageFactory imageFactory, OpenShapeFileDialog openShapeFileDialog)
+            : base(screenFactory, imageFactory, openShapeFileDialog, new Worker())
+        {
+            Worker.DeviceWorkings.CollectionChanged += (sender, e) =>
+            {
+                Placed();
+                TryRedraw();
+            };
+            ComposeDrawing();
+        }
+
+        /// <summary>
+        /// The settings that the plan is drawn from.
+        /// </summary>
+        public Worker Worker => (Worker)Settings;
+
+        protected override IReadOnlyList<ObjectShape> PlanShapes => Worker.Shapes;
+        protected override IEnumerable<Vehicle> Machines => Placed();
+
+        protected override Vehicle SelectedMachine
+        {
+            get
+            {
+                var placed = Placed();
+                return placed.FirstOrDefault(machine => machine.Device is DeviceWorkingSim) ?? placed.FirstOrDefault();
+            }
+        }
+
+        protected override bool ShowMachines => Worker.ShowDeviceWorkings;
+        protected override bool ShowSectionBar => Worker.SectionShowManagementBar;
+        protected override bool ShowJoystick => true;
+
+        /// <summary>
+        /// Places each machine at its latitude, longitude and heading; one that moves works the
+        /// ground that its active sections pass over on the way. The view follows as CameraView
+        /// says.
+        /// </summary>
+        public void ChangeDeviceWorkingPosition()
+        {
+            foreach (var machine in Placed())
+            {
+                var at = Projection.ToMetres(PositionOf(machine.Device));
+                var heading = new ArcDegree(machine.Device.Heading);
+                if (!at.Equals(machine.Position) || heading != machine.Heading)
+                {
+                    ConfigureMachine(machine);
+                    machine.MoveTo(at, heading);
+                }
+            }
+            Follow();
+        }
+
+        /// <summary>
+        /// Shows the controller's alarms (as markers) and telemetry (dots, lines and polygons) as
+        /// they are now, in place of those shown before; null shows none.
+        /// </summary>
+        public void ShowTelemetries(DeviceController controller)
+        {
+            var groups = controller == null ? new (TelemetryKind, TelemetryGroup, Func<bool>)[0] : new (TelemetryKind Kind, TelemetryGroup Group, Func<bool> Shown)[]
+            {
+                (TelemetryKind.Polygons, controller.TelemetryContinuos, () => Worker.ShowTelemetryContinuos),
+                (TelemetryKind.Polygons, controller.TelemetryContinuosSummarized, () => Worker.ShowTelemetryContinuosSummarized),
+                (TelemetryKind.Lines, controller.TelemetryIntermittents, () => Worker.ShowTelemetryIntemittent),
+                (TelemetryKind.Lines, controller.TelemetryIntermittentsSummarized, () => Worker.ShowTelemetryIntemittentSummarized),
+                (TelemetryKind.Points, controller.TelemetryPontuals, () => Worker.ShowTelemetryPontual),
+                (TelemetryKind.Points, controller.TelemetryPontualsSummarized, () => Worker.ShowTelemetryPontualSummarized),
+                (TelemetryKind.Markers, controller.Alarms, () => Worker.ShowAlarm),
+                (TelemetryKind.Markers, controller.AlarmsSummarized, () => Worker.ShowAlarmSummarized)
+            };
+            ProjectAbout(groups.SelectMany(group => group.Item2.Items).SelectMany(shape => shape.Positions));
+            telemetries = groups.Select(group =>
+            {
+                var (kind, items, shown) = group;
+                var layer = new TelemetryLayer(kind, Projection, items.Legend, items.SensorIndex);
+                layer.Add(items.Items.Select(shape => shape.Positions), items.Items.Select(shape => shape.Readings).ToList(), DotSize);
+                return (shown, layer);
+            }).ToList();
+            TryRedraw();
+        }
+
+        /// <summary>
+        /// Adds the shape to Worker.Shapes.
+        /// </summary>
+        protected override void AddShape(Shape shape) => Worker.AddShapeGraph(new ShapeGraph(shape));
+
+        /// <summary>
+        /// Shapes the machine by the DeviceWorking… settings, its implement split into
+        /// DeviceWorkingApplyingDefaultSections sections, each on when the machine has a section
+        /// there that is on; the implement takes its work colour while any is.
+        /// </summary>
+        protected override void ConfigureMachine(Vehicle machine)
+        {
+            var sections = ((Machine)machine).Device.Sections;
+            int count = Worker.DeviceWorkingApplyingDefaultSections;
+            bool applying = sections.Take(count).Any(section => section.Active);
+            machine.BodyLength = Worker.DeviceWorkingDefaultHeight;
+            machine.BodyWidth = Worker.DeviceWorkingDefaultWidth;
+            machine.ConfigureImplement(Worker.DeviceWorkingApplyingDefaultWidtht, count,
+                applying ? Worker.DeviceWorkingApplyingDefaultWorkColor : Worker.DeviceWorkingApplyingDefaultColor, Worker.DeviceWorkingApplyingDefaultHeight);
+            for (int k = 0; k < count; k++)
+                machine.SetActive(k, k < sections.Count && sections[k].Active);
+            base.ConfigureMachine(machine);
+        }
+
+        /// <summary>
+        /// Switches the section of the selected machine, which gets sections that are off up to it
+        /// when it has fewer.
+        /// </summary>
+        protected override void ToggleSection(int section)
+        {
+            var sections = ((Machine)SelectedMachine).Device.Sections;
+            while (sections.Count <= section)
+                sections.Add(new Section());
+            sections[section].Active = !sections[section].Active;
+        }
+
+        /// <summary>
+        /// Sets the selected machine's position and heading where driving takes it, and places it
+        /// there.
+        /// </summary>
+        protected override void Drive(double forward, double turn)
+        {
+            var machine = (Machine)SelectedMachine;
+            var (position, heading) = machine.Destination(forward, turn);
+            var at = Projection.ToPosition(position);
+            machine.Device.MoveTo(at.Latitude.Degree.Value, at.Longitude.Degree.Value, heading.Value);
+            ChangeDeviceWorkingPosition();
+        }
+
+        protected override void DrawOnGround(DoublePrecisionScreen screen)
+        {
+            foreach (var (shown, layer) in telemetries)
+                if (shown())
+                    layer.Draw(screen);
+        }
+
+        private static Position2D PositionOf(DeviceWorking device) => new Position2D(device.Latitude, device.Longitude);
+
+        /// <summary>
+        /// Projects the plan about the positions, the first in the middle of the view, unless it
+        /// has a projection or there are none.
+        /// </summary>
+        private void ProjectAbout(IEnumerable<Position2D> positions)
+        {
+            var all = positions.ToList();
+            if (Projection == null && all.Count > 0)
+                Project(GeoProjection.MiddleMeridian(all.Select(position => position.Longitude.Degree.Value)), all[0]);
+        }
+
+        /// <summary>
+        /// The machines of Worker.DeviceWorkings in its order: those that came since the last call
+        /// are placed where they are, those that left are forgotten.
+        /// </summary>
+        private List<Machine> Placed()
+        {
+            var devices = Worker.DeviceWorkings.ToList();
+            ProjectAbout(devices.Select(PositionOf));
+            foreach (var gone in machines.Keys.Except(devices).ToList())
+                machines.Remove(gone);
+            foreach (var device in devices.Where(device => !machines.ContainsKey(device)))
+            {
+                var machine = new Machine(device) { Heading = new ArcDegree(device.Heading) };
+                machine.SetPosition(Projection.ToMetres(PositionOf(device)));
+                machines.Add(device, machine);
+            }
+            return devices.Select(device => machines[device]).ToList();
+        }
+
+        /// <summary>
+        /// The vehicle that draws a machine on the plan.
+        /// </summary>
+        private sealed class Machine : Vehicle
+        {
+            public Machine(DeviceWorking device) => Device = device;
+
+            public DeviceWorking Device { get; }
+        }
+    }
+}
