@@ -69,6 +69,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             base.Project(meridian, middle);
             vehicle.SetPosition(Projection.ToMetres(middle));
         }
+
         protected override void OnSettingChanged(string name)
         {
             if (name == nameof(AppGeoPlan.Shapes) || name == nameof(AppGeoPlan.MultiShape))

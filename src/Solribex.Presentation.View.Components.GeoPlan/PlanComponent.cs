@@ -221,7 +221,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         }
 
         /// <summary>
-        /// Turns the selected machine by the degrees clockwise, then drives it the metres forward.
+        /// Turns the selected machine by the degrees clockwise, then drives it the metres forward, as
+        /// the joystick asks.
         /// </summary>
         protected virtual void Drive(double forward, double turn) => SelectedMachine.Drive(forward, turn);
 

@@ -93,24 +93,13 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         /// </summary>
         public void ShowTelemetries(DeviceController controller)
         {
-            var groups = controller == null ? new (TelemetryKind, TelemetryGroup, Func<bool>)[0] : new (TelemetryKind Kind, TelemetryGroup Group, Func<bool> Shown)[]
-            {
-                (TelemetryKind.Polygons, controller.TelemetryContinuos, () => Worker.ShowTelemetryContinuos),
-                (TelemetryKind.Polygons, controller.TelemetryContinuosSummarized, () => Worker.ShowTelemetryContinuosSummarized),
-                (TelemetryKind.Lines, controller.TelemetryIntermittents, () => Worker.ShowTelemetryIntemittent),
-                (TelemetryKind.Lines, controller.TelemetryIntermittentsSummarized, () => Worker.ShowTelemetryIntemittentSummarized),
-                (TelemetryKind.Points, controller.TelemetryPontuals, () => Worker.ShowTelemetryPontual),
-                (TelemetryKind.Points, controller.TelemetryPontualsSummarized, () => Worker.ShowTelemetryPontualSummarized),
-                (TelemetryKind.Markers, controller.Alarms, () => Worker.ShowAlarm),
-                (TelemetryKind.Markers, controller.AlarmsSummarized, () => Worker.ShowAlarmSummarized)
-            };
-            ProjectAbout(groups.SelectMany(group => group.Item2.Items).SelectMany(shape => shape.Positions));
+            var groups = GroupsOf(controller).ToList();
+            ProjectAbout(groups.SelectMany(group => group.Group.Items).SelectMany(shape => shape.Positions));
             telemetries = groups.Select(group =>
             {
-                var (kind, items, shown) = group;
-                var layer = new TelemetryLayer(kind, Projection, items.Legend, items.SensorIndex);
-                layer.Add(items.Items.Select(shape => shape.Positions), items.Items.Select(shape => shape.Readings).ToList(), DotSize);
-                return (shown, layer);
+                var layer = new TelemetryLayer(group.Kind, Projection, group.Group.Legend, group.Group.SensorIndex);
+                layer.Add(group.Group.Items.Select(shape => shape.Positions), group.Group.Items.Select(shape => shape.Readings).ToList(), DotSize);
+                return (group.Shown, layer);
             }).ToList();
             TryRedraw();
         }
@@ -169,6 +158,23 @@ namespace Solribex.Presentation.View.Components.GeoWorker
             foreach (var (shown, layer) in telemetries)
                 if (shown())
                     layer.Draw(screen);
+        }
+
+        /// <summary>
+        /// The controller's groups, bottom first, each with the kind of its shapes and whether it is
+        /// shown; none for no controller.
+        /// </summary>
+        private IEnumerable<(TelemetryKind Kind, TelemetryGroup Group, Func<bool> Shown)> GroupsOf(DeviceController controller)
+        {
+            if (controller == null) yield break;
+            yield return (TelemetryKind.Polygons, controller.TelemetryContinuos, () => Worker.ShowTelemetryContinuos);
+            yield return (TelemetryKind.Polygons, controller.TelemetryContinuosSummarized, () => Worker.ShowTelemetryContinuosSummarized);
+            yield return (TelemetryKind.Lines, controller.TelemetryIntermittents, () => Worker.ShowTelemetryIntemittent);
+            yield return (TelemetryKind.Lines, controller.TelemetryIntermittentsSummarized, () => Worker.ShowTelemetryIntemittentSummarized);
+            yield return (TelemetryKind.Points, controller.TelemetryPontuals, () => Worker.ShowTelemetryPontual);
+            yield return (TelemetryKind.Points, controller.TelemetryPontualsSummarized, () => Worker.ShowTelemetryPontualSummarized);
+            yield return (TelemetryKind.Markers, controller.Alarms, () => Worker.ShowAlarm);
+            yield return (TelemetryKind.Markers, controller.AlarmsSummarized, () => Worker.ShowAlarmSummarized);
         }
 
         private static Position2D PositionOf(DeviceWorking device) => new Position2D(device.Latitude, device.Longitude);
