@@ -42,6 +42,9 @@ namespace Solribex.Mathematics.Model.Geographic
             return all.Count == 0 ? ArcDegree.Zero : new ArcDegree((all.Min() + all.Max()) / 2);
         }
 
+        public static ArcDegree MiddleMeridian(IEnumerable<Position2D> positions) =>
+            MiddleMeridian(positions.Select(position => position.Longitude.Degree.Value));
+
         public Point2D ToMetres(Position2D position) => ToMetres(position.Latitude.Degree, position.Longitude.Degree);
 
         public Point2D ToMetres(ArcDegree latitude, ArcDegree longitude) =>

@@ -187,7 +187,7 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         {
             var all = positions.ToList();
             if (Projection == null && all.Count > 0)
-                Project(GeoProjection.MiddleMeridian(all.Select(position => position.Longitude.Degree.Value)), all[0]);
+                Project(GeoProjection.MiddleMeridian(all), all[0]);
         }
 
         /// <summary>

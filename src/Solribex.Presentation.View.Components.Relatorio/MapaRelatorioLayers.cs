@@ -224,7 +224,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
         {
             var positions = shapes.ToList();
             if (!AllLayers.Any())
-                Projection = new GeoProjection(GeoProjection.MiddleMeridian(positions.SelectMany(shape => shape).Select(position => position.Longitude.Degree.Value)));
+                Projection = new GeoProjection(GeoProjection.MiddleMeridian(positions.SelectMany(shape => shape)));
             var layer = new TelemetryLayer(kind, Projection, legend, sensorIndex);
             layer.Add(positions, readings, size);
             return layer;
