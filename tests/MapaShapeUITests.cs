@@ -44,6 +44,7 @@ namespace Solribex.Tests
         {
             // At zoom level 19, 3.35 pixels a metre.
             var ui = new Host { ZoomValueDefault = 19 };
+            ui.SetManobra(new Metre(20), new Paint(Colors.Red, 3), At(0.5, -0.8), ArcDegree.Zero, false);
             var points = new ObservableCollection<Position2D> { At(0, 0) };
             var polygons = new ObservableCollection<GeoPolygon2D> { Field() };
             ui.ListaMarcacaoDePontos = points;
@@ -51,6 +52,7 @@ namespace Solribex.Tests
             ui.ListaMarcacaoDePoligonos = polygons;
             var map = Paint(ui);
             Assert.True(Count(map, Green) > 0 && Count(map, Blue) > 0 && Count(map, Yellow) > 0);
+            Assert.True(Count(map, new SKColor(255, 0, 0)) > 0, "a manobra set before the first layer stands where the layers are");
 
             var shown = EachChangesThePainting(ui,
                 () => points.Add(At(0.5, 0.5)),

@@ -58,12 +58,14 @@ namespace Solribex.Presentation.View.Components.MapaShape
 
         private readonly List<(Position2D Position, ImageWrapper Image, SingleRectangle Area)> images = new List<(Position2D, ImageWrapper, SingleRectangle)>();
         private readonly List<IconInformation> icons = new List<IconInformation>();
-        private (Point2D At, double Size, Paint Paint, ArcDegree Angle, bool Right)? manobra;
+        // The manobra: where it stands, by latitude and longitude or else by a point of the map's
+        // plane, its size in metres, paint, angle and side.
+        private (Position2D? Position, Point2D Point, double Size, Paint Paint, ArcDegree Angle, bool Right)? manobra;
         private float telaWidth, telaHeight, zoomValueDefault = 15, backgroundScaleX, backgroundScaleY;
         private bool editShape, editPontos, saveChanges, perspectiveMode;
 
         // How far the view tilts from straight down while in perspective mode, in degrees.
-        private double tilt = MapView.TiltAngle;
+        private double tilt;
 
         // The shape selected for editing, and the vertex of it being dragged.
         private (TelemetryLayer Layer, int Shape)? selected;
@@ -291,7 +293,7 @@ namespace Solribex.Presentation.View.Components.MapaShape
         /// </summary>
         public void ClearAllPrimitives()
         {
-            foreach (var layer in AllLayers.Concat(marking.Concat(editable).SelectMany(ofKind => ofKind)))
+            foreach (var layer in base.AllLayers.Concat(marking.Concat(editable).SelectMany(ofKind => ofKind)))
                 layer.Clear();
             manobra = null;
             InvalidateDraw();
@@ -424,16 +426,16 @@ namespace Solribex.Presentation.View.Components.MapaShape
         /// from north) before it turns right (direita) or left.
         /// </summary>
         public void SetManobra(Metre size, Paint paint, Position2D point, ArcDegree angle, bool direita) =>
-            SetManobra(size, paint, Projection.ToMetres(point), angle, direita);
+            SetManobra(size, paint, point, default, angle, direita);
 
         /// <summary>
         /// Shows a left turn arrow at the point of the map's plane, in metres east and north.
         /// </summary>
         public void SetManobraEsquerda(Metre size, Paint paint, SinglePoint point, ArcDegree angle) =>
-            SetManobra(size, paint, new Point2D(point.X, point.Y), angle, false);
+            SetManobra(size, paint, null, new Point2D(point.X, point.Y), angle, false);
 
         public void SetManobraDireita(Metre size, Paint paint, SinglePoint point, ArcDegree angle) =>
-            SetManobra(size, paint, new Point2D(point.X, point.Y), angle, true);
+            SetManobra(size, paint, null, new Point2D(point.X, point.Y), angle, true);
 
         /// <summary>
         /// On, makes editable copies of the marking layers and draws them in their place; off,
@@ -496,8 +498,9 @@ namespace Solribex.Presentation.View.Components.MapaShape
             if (selected is var (layer, shape))
                 foreach (var vertex in layer.VerticesOf(shape))
                     screen.DrawCircle(vertex, 5, SelectionColor, 2);
-            if (manobra is var (at, size, paint, angle, right))
+            if (manobra is var (place, point, size, paint, angle, right))
             {
+                var at = place is Position2D geographic ? Projection.ToMetres(geographic) : point;
                 Point2D Arrow(double across, double forward) => at.Ahead(angle, (right ? across : -across) * size, forward * size);
                 screen.DrawPolyline(new[] { Arrow(0, -0.5), Arrow(0, 0.2), Arrow(0.3, 0.2) }, paint.Color, paint.StrokeWidth, false);
                 screen.FillPolygon(new[] { Arrow(0.3, 0.05), Arrow(0.5, 0.2), Arrow(0.3, 0.35) }, paint.Color);
@@ -557,9 +560,9 @@ namespace Solribex.Presentation.View.Components.MapaShape
                 screen.DrawText(letter, new SinglePoint(MarkerSize / 2f, MarkerSize * 0.7f), MarkerSize * 0.6f, White);
             });
 
-        private void SetManobra(Metre size, Paint paint, Point2D at, ArcDegree angle, bool right)
+        private void SetManobra(Metre size, Paint paint, Position2D? position, Point2D point, ArcDegree angle, bool right)
         {
-            manobra = (at, size.Value, paint, angle, right);
+            manobra = (position, point, size.Value, paint, angle, right);
             InvalidateDraw();
         }
 
