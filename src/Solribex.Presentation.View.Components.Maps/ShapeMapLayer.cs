@@ -24,6 +24,11 @@ namespace Solribex.Presentation.View.Components.Maps
         public const float LineThickness = 2, PointRadius = 3;
         public const int FillAlpha = 80;
 
+        /// <summary>
+        /// The colour of shapes that have none of their own.
+        /// </summary>
+        public static readonly Color PlainColor = new Color(0, 200, 255);
+
         private readonly Color color;
         private readonly List<Point2D> points;
         private readonly List<Point2D[]> lines, rings;

@@ -231,12 +231,13 @@ namespace Solribex.Presentation.View.Components.Relatorio
         }
 
         /// <summary>
-        /// Fits the view to the ground once, no longer following the layers.
+        /// Centres the view on the ground once, at CentredScale (for 0, the ground filling the
+        /// view), no longer following the layers.
         /// </summary>
         protected void FitTo(IEnumerable<Point2D> ground)
         {
             fitting = false;
-            View.Fit(ground);
+            View.Fit(ground, CentredScale);
         }
 
         private void AddLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, double size)

@@ -21,7 +21,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
     /// </summary>
     public class TelemetryLayer
     {
-        public static readonly Color PlainColor = new Color(0, 200, 255);
+        public static readonly Color PlainColor = ShapeMapLayer.PlainColor;
 
         public const float MarkerDiameter = 12;
 

@@ -1,6 +1,5 @@
 using Solribex.Drawing.Application.Screens.DoublePrecision;
 using Solribex.Drawing.Presentation;
-using Solribex.Mathematics.Model.Drawing;
 using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Presentation.View.Components.Maps;
@@ -13,8 +12,6 @@ namespace Solribex.Presentation.View.Components
     /// </summary>
     public class ShapefileMap : DoublePrecisionComponent
     {
-        private static readonly Color ShapeColor = new Color(0, 200, 255);
-
         private readonly MapView view = new MapView();
         private ShapeMapLayer layer;
 
@@ -24,7 +21,7 @@ namespace Solribex.Presentation.View.Components
 
         public void LoadShapefile(ShapeMap shapeMap)
         {
-            layer = new ShapeMapLayer(shapeMap, new GeoProjection(ShapeMapLayer.CentralMeridian(shapeMap)), ShapeColor);
+            layer = new ShapeMapLayer(shapeMap, new GeoProjection(ShapeMapLayer.CentralMeridian(shapeMap)), ShapeMapLayer.PlainColor);
             Centralize();
         }
 
