@@ -179,7 +179,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// looks from straight above.
         /// </summary>
         public void SetPerspective() =>
-            view.Tilt = Settings.ViewMode == ViewMode.View3D ? Within(Settings.PerspectiveValue, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax) : 0;
+            view.Tilt = Settings.ViewMode == ViewMode.View3D ? PerspectiveWithin(Settings.PerspectiveValue) : 0;
 
         /// <summary>
         /// Sets Zoom, within its limits, to show ViewWidth by ViewHeight metres in the plan's last
@@ -189,7 +189,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         {
             zoomPending = width == 0;
             if (!zoomPending)
-                Settings.Zoom = Within(Math.Min(width / Settings.ViewWidth, height / Settings.ViewHeight), Settings.ZoomOutMax, Settings.ZoomInMax);
+                Settings.Zoom = ZoomWithin(Math.Min(width / Settings.ViewWidth, height / Settings.ViewHeight));
         }
 
         public override void Touch(TouchAction action, float x, float y)
@@ -292,7 +292,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             if (Night) screen.Clear(NightGround);
 
             screen.Save();
-            var (min, max) = view.Apply(screen, Within(Settings.Zoom, Settings.ZoomOutMax, Settings.ZoomInMax));
+            var (min, max) = view.Apply(screen, ZoomWithin(Settings.Zoom));
             if (Settings.DrawSquareGrid) grid.Draw(screen, min, max);
             foreach (var layer in layers)
                 layer.Draw(screen, Settings.DrawShapeEdges);
@@ -329,6 +329,16 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// </summary>
         private static double Within(double value, double min, double max) => max > min ? Math.Max(min, Math.Min(max, value)) : value;
 
+        /// <summary>
+        /// The zoom kept within ZoomOutMax and ZoomInMax.
+        /// </summary>
+        private double ZoomWithin(double zoom) => Within(zoom, Settings.ZoomOutMax, Settings.ZoomInMax);
+
+        /// <summary>
+        /// The tilt kept within PerspectiveValueMin and PerspectiveValueMax.
+        /// </summary>
+        private double PerspectiveWithin(double perspective) => Within(perspective, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax);
+
         private static double Square(double value) => value * value;
 
         /// <summary>
@@ -359,7 +369,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             else
             {
                 Settings.CameraView = CameraView.Free;
-                double step = PanShare * width / Within(Settings.Zoom, Settings.ZoomOutMax, Settings.ZoomInMax);
+                double step = PanShare * width / ZoomWithin(Settings.Zoom);
                 view.Center = new Point2D(view.Center.X + knob.Value.X * step, view.Center.Y - knob.Value.Y * step);
             }
         }
@@ -386,13 +396,13 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                 var options = new List<(ImageWrapper Glyph, Action Press)>
                 {
                     (in3D ? view3D : view2D, () => Settings.ViewMode = in3D ? ViewMode.View2D : ViewMode.View3D),
-                    (plus, () => Settings.Zoom = Within(Settings.Zoom * MapView.ZoomStep, Settings.ZoomOutMax, Settings.ZoomInMax)),
-                    (minus, () => Settings.Zoom = Within(Settings.Zoom / MapView.ZoomStep, Settings.ZoomOutMax, Settings.ZoomInMax))
+                    (plus, () => Settings.Zoom = ZoomWithin(Settings.Zoom * MapView.ZoomStep)),
+                    (minus, () => Settings.Zoom = ZoomWithin(Settings.Zoom / MapView.ZoomStep))
                 };
                 if (in3D)
                 {
-                    options.Add((up, () => Settings.PerspectiveValue = Within(Settings.PerspectiveValue + Settings.PerspectiveIncrement, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax)));
-                    options.Add((down, () => Settings.PerspectiveValue = Within(Settings.PerspectiveValue - Settings.PerspectiveIncrement, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax)));
+                    options.Add((up, () => Settings.PerspectiveValue = PerspectiveWithin(Settings.PerspectiveValue + Settings.PerspectiveIncrement)));
+                    options.Add((down, () => Settings.PerspectiveValue = PerspectiveWithin(Settings.PerspectiveValue - Settings.PerspectiveIncrement)));
                 }
                 float left = Settings.ViewOptionsPosition == ViewOptionsPosition.TopLeft ? margin : (float)width - margin - options.Count * unit;
                 for (int k = 0; k < options.Count; k++)
