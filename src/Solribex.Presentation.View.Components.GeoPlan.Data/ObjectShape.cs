@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Mathematics.Model.GeoMapping;
@@ -39,12 +40,18 @@ namespace Solribex.Presentation.View.Components.GeoPlan.Data
         public ArcDegree Heading { get => Get<ArcDegree>(); set => Set(value); }
 
         /// <summary>
-        /// Where a point of the outline lies once placed, in the metres of the projection.
+        /// Where each point of the outline lies once placed as the shape is now, in the metres of
+        /// the projection; Origin and Position are projected once for all the points.
         /// </summary>
-        public Point2D Place(GeoProjection projection, Point2D point)
+        public Func<Point2D, Point2D> Placing(GeoProjection projection)
         {
-            Point2D at = projection.ToMetres(new ArcDegree(point.Y), new ArcDegree(point.X)), origin = projection.ToMetres(Origin);
-            return projection.ToMetres(Position).Ahead(Heading, at.X - origin.X, at.Y - origin.Y);
+            Point2D origin = projection.ToMetres(Origin), position = projection.ToMetres(Position);
+            var heading = Heading;
+            return point =>
+            {
+                var at = projection.ToMetres(new ArcDegree(point.Y), new ArcDegree(point.X));
+                return position.Ahead(heading, at.X - origin.X, at.Y - origin.Y);
+            };
         }
     }
 }

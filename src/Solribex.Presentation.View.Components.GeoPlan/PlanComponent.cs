@@ -168,7 +168,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// </summary>
         public void Translate()
         {
-            layers = composed.Select(shape => new ShapeMapLayer(new ShapeMap(new[] { shape.Shape }), point => shape.Place(Projection, point),
+            layers = composed.Select(shape => new ShapeMapLayer(new ShapeMap(new[] { shape.Shape }), shape.Placing(Projection),
                 shape == SelectedShape ? SelectedShapeColor : ShapeColor, Settings.PointsToRecoverVisibleEdges)).ToList();
             Follow();
             TryRedraw();
