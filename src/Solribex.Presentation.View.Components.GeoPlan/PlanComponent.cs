@@ -260,6 +260,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                     CalculateZoom();
                     break;
                 case nameof(PlanSettings.CameraView):
+                    Follow();
+                    break;
                 case nameof(PlanSettings.PointsToRecoverVisibleEdges):
                     Translate();
                     break;
