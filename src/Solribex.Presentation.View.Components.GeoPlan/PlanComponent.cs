@@ -157,8 +157,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             }
             if (!shapes.Contains(SelectedShape)) SelectedShape = shapes.FirstOrDefault();
             composed = shapes.Where(shape => MultiShape || shape == SelectedShape).ToList();
-            if (Projection == null && composed.Count > 0)
-                Project(ShapeMapLayer.CentralMeridian(new ShapeMap(composed.Select(shape => shape.Shape))), SelectedShape.Position);
+            ProjectAbout(composed.SelectMany(shape => shape.Shape.Vertices).Select(point => new Position2D(point.Y, point.X)), SelectedShape?.Position);
             Translate();
         }
 
@@ -218,6 +217,18 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         {
             Projection = new GeoProjection(meridian);
             view.Center = Projection.ToMetres(middle);
+        }
+
+        /// <summary>
+        /// Projects the plan about the middle meridian of the positions, the middle (or else the
+        /// first position) in the middle of the view, unless it has a projection or there are none.
+        /// </summary>
+        protected void ProjectAbout(IEnumerable<Position2D> positions, Position2D? middle = null)
+        {
+            if (Projection != null) return;
+            var all = positions.ToList();
+            if (all.Count > 0)
+                Project(GeoProjection.MiddleMeridian(all), middle ?? all[0]);
         }
 
         /// <summary>

@@ -180,17 +180,6 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         private static Position2D PositionOf(DeviceWorking device) => new Position2D(device.Latitude, device.Longitude);
 
         /// <summary>
-        /// Projects the plan about the positions, the first in the middle of the view, unless it
-        /// has a projection or there are none.
-        /// </summary>
-        private void ProjectAbout(IEnumerable<Position2D> positions)
-        {
-            var all = positions.ToList();
-            if (Projection == null && all.Count > 0)
-                Project(GeoProjection.MiddleMeridian(all), all[0]);
-        }
-
-        /// <summary>
         /// The machines of Worker.DeviceWorkings in its order: those that came since the last call
         /// are placed where they are, those that left are forgotten.
         /// </summary>
