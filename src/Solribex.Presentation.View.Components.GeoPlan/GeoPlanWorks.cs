@@ -24,6 +24,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         public GeoPlanWorks(DoublePrecisionScreenFactory screenFactory, ImageFactory imageFactory, OpenShapeFileDialog openShapeFileDialog)
             : base(screenFactory, imageFactory, openShapeFileDialog, new AppGeoPlan())
         {
+            ConfigureMachine(vehicle);
         }
 
         /// <summary>

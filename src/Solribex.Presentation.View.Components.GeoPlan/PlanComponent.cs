@@ -143,8 +143,10 @@ namespace Solribex.Presentation.View.Components.GeoPlan
 
         /// <summary>
         /// Composes the plan again from its shapes: all of them, or the selected one when
-        /// MultiShape is off. The first shapes of a plan without a projection project it about their
-        /// middle meridian and the middle of the selected shape.
+        /// MultiShape is off, and sets each machine again as ConfigureMachine says (what a plan's
+        /// machine tells of itself, such as its sections, may have changed). The first shapes of a
+        /// plan without a projection project it about their middle meridian and the middle of the
+        /// selected shape.
         /// </summary>
         public void ComposeDrawing()
         {
@@ -158,6 +160,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             if (!shapes.Contains(SelectedShape)) SelectedShape = shapes.FirstOrDefault();
             composed = shapes.Where(shape => MultiShape || shape == SelectedShape).ToList();
             ProjectAbout(composed.SelectMany(shape => shape.Shape.Vertices).Select(point => new Position2D(point.Y, point.X)), SelectedShape?.Position);
+            ConfigureMachines();
             Translate();
         }
 
@@ -193,7 +196,6 @@ namespace Solribex.Presentation.View.Components.GeoPlan
 
         public override void Touch(TouchAction action, float x, float y)
         {
-            Arrange();
             var (middle, radius) = Joystick();
             if (ShowJoystick && (knob != null || action == TouchAction.Pressed && Math.Sqrt(Square(x - middle.X) + Square(y - middle.Y)) <= radius))
             {
@@ -253,8 +255,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                 Settings.SectionDefaultActiveColor, Settings.SectionDefaultInactiveColor);
 
         /// <summary>
-        /// Applies a changed setting that the plan does not read as it draws; the plan is then
-        /// repainted.
+        /// Applies a changed setting that the plan does not read as it draws (any other than the
+        /// view's sets the machines' look again); the plan is then repainted.
         /// </summary>
         protected virtual void OnSettingChanged(string name)
         {
@@ -275,6 +277,9 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                     break;
                 case nameof(PlanSettings.PointsToRecoverVisibleEdges):
                     Translate();
+                    break;
+                default:
+                    ConfigureMachines();
                     break;
             }
         }
@@ -301,7 +306,6 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             width = screen.Width;
             height = screen.Height;
             if (zoomPending) CalculateZoom();
-            var machines = Arrange();
             if (Night) screen.Clear(NightGround);
 
             screen.Save();
@@ -309,11 +313,11 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             if (Settings.DrawSquareGrid) grid.Draw(screen, min, max);
             foreach (var layer in layers)
                 layer.Draw(screen, Settings.DrawShapeEdges);
-            foreach (var machine in machines)
+            foreach (var machine in Machines)
                 machine.DrawWorked(screen, Settings.SectionDefaultWorkColor);
             DrawOnGround(screen);
             if (ShowMachines)
-                foreach (var machine in machines)
+                foreach (var machine in Machines)
                     machine.Draw(screen);
             screen.Restore();
 
@@ -355,13 +359,12 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         private static double Square(double value) => value * value;
 
         /// <summary>
-        /// The machines, each set to the look that the settings give it now.
+        /// Sets each machine to the look that the settings give it now.
         /// </summary>
-        private List<Vehicle> Arrange()
+        private void ConfigureMachines()
         {
-            var machines = Machines.ToList();
-            machines.ForEach(ConfigureMachine);
-            return machines;
+            foreach (var machine in Machines)
+                ConfigureMachine(machine);
         }
 
         /// <summary>

@@ -33,6 +33,8 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         public const double DotSize = 2;
 
         private readonly Dictionary<DeviceWorking, Machine> machines = new Dictionary<DeviceWorking, Machine>();
+        private List<Machine> placed = new List<Machine>();
+        private Machine selected;
         private List<(Func<bool> Shown, TelemetryLayer Layer)> telemetries = new List<(Func<bool>, TelemetryLayer)>();
 
         public WorkManagement(DoublePrecisionScreenFactory screenFactory, ImageFactory imageFactory, OpenShapeFileDialog openShapeFileDialog)
@@ -40,7 +42,7 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         {
             Worker.DeviceWorkings.CollectionChanged += (sender, e) =>
             {
-                Placed();
+                Place();
                 TryRedraw();
             };
             ComposeDrawing();
@@ -52,16 +54,8 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         public Worker Worker => (Worker)Settings;
 
         protected override IReadOnlyList<ObjectShape> PlanShapes => Worker.Shapes;
-        protected override IEnumerable<Vehicle> Machines => Placed();
-
-        protected override Vehicle SelectedMachine
-        {
-            get
-            {
-                var placed = Placed();
-                return placed.FirstOrDefault(machine => machine.Device is DeviceWorkingSim) ?? placed.FirstOrDefault();
-            }
-        }
+        protected override IEnumerable<Vehicle> Machines => placed;
+        protected override Vehicle SelectedMachine => selected;
 
         protected override bool ShowMachines => Worker.ShowDeviceWorkings;
         protected override bool ShowSectionBar => Worker.SectionShowManagementBar;
@@ -74,15 +68,12 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         /// </summary>
         public void ChangeDeviceWorkingPosition()
         {
-            foreach (var machine in Placed())
+            foreach (var machine in placed)
             {
                 var at = Projection.ToMetres(PositionOf(machine.Device));
                 var heading = new ArcDegree(machine.Device.Heading);
                 if (!at.Equals(machine.Position) || heading != machine.Heading)
-                {
-                    ConfigureMachine(machine);
                     machine.MoveTo(at, heading);
-                }
             }
             Follow();
         }
@@ -134,7 +125,7 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         /// </summary>
         protected override void ToggleSection(int section)
         {
-            var sections = ((Machine)SelectedMachine).Device.Sections;
+            var sections = selected.Device.Sections;
             while (sections.Count <= section)
                 sections.Add(new Section());
             sections[section].Active = !sections[section].Active;
@@ -146,10 +137,9 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         /// </summary>
         protected override void Drive(double forward, double turn)
         {
-            var machine = (Machine)SelectedMachine;
-            var (position, heading) = machine.Destination(forward, turn);
+            var (position, heading) = selected.Destination(forward, turn);
             var at = Projection.ToPosition(position);
-            machine.Device.MoveTo(at.Latitude.Degree.Value, at.Longitude.Degree.Value, heading.Value);
+            selected.Device.MoveTo(at.Latitude.Degree.Value, at.Longitude.Degree.Value, heading.Value);
             ChangeDeviceWorkingPosition();
         }
 
@@ -180,10 +170,11 @@ namespace Solribex.Presentation.View.Components.GeoWorker
         private static Position2D PositionOf(DeviceWorking device) => new Position2D(device.Latitude, device.Longitude);
 
         /// <summary>
-        /// The machines of Worker.DeviceWorkings in its order: those that came since the last call
-        /// are placed where they are, those that left are forgotten.
+        /// Keeps a machine for each of Worker.DeviceWorkings, in its order, after a change: those
+        /// that came are placed where they are and set to the settings' look, those that left are
+        /// forgotten; and selects the first DeviceWorkingSim, or without one the first machine.
         /// </summary>
-        private List<Machine> Placed()
+        private void Place()
         {
             var devices = Worker.DeviceWorkings.ToList();
             ProjectAbout(devices.Select(PositionOf));
@@ -193,9 +184,11 @@ namespace Solribex.Presentation.View.Components.GeoWorker
             {
                 var machine = new Machine(device) { Heading = new ArcDegree(device.Heading) };
                 machine.SetPosition(Projection.ToMetres(PositionOf(device)));
+                ConfigureMachine(machine);
                 machines.Add(device, machine);
             }
-            return devices.Select(device => machines[device]).ToList();
+            placed = devices.Select(device => machines[device]).ToList();
+            selected = placed.FirstOrDefault(machine => machine.Device is DeviceWorkingSim) ?? placed.FirstOrDefault();
         }
 
         /// <summary>
