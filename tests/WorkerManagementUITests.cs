@@ -103,8 +103,7 @@ namespace Solribex.Tests
                 () => ui.DeviceWorkingDefaultHeight = 6, () => ui.DeviceWorkingDefaultWidth = 3, () => ui.DeviceWorkingApplyingDefaultSections = 2,
                 () => ui.DeviceWorkingApplyingDefaultWidtht = 10, () => ui.DeviceWorkingApplyingDefaultHeight = 2,
                 () => ui.DeviceWorkingApplyingDefaultWorkColor = new Color(255, 0, 255), () => machine.Sections[0].Active = false,
-                () => ui.DeviceWorkingApplyingDefaultColor = new Color(255, 128, 0), () => ui.SectionShowManagementBar = true,
-                () => ui.ShowDeviceWorkings = false);
+                () => ui.DeviceWorkingApplyingDefaultColor = new Color(255, 128, 0), () => ui.ShowDeviceWorkings = false);
         }
 
         [Fact]
