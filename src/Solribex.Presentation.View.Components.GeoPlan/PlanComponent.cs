@@ -143,8 +143,10 @@ namespace Solribex.Presentation.View.Components.GeoPlan
 
         /// <summary>
         /// Composes the plan again from its shapes: all of them, or the selected one when
-        /// MultiShape is off. The first shapes of a plan without a projection project it about their
-        /// middle meridian and the middle of the selected shape.
+        /// MultiShape is off, and sets each machine again as ConfigureMachine says (what a plan's
+        /// machine tells of itself, such as its sections, may have changed). The first shapes of a
+        /// plan without a projection project it about their middle meridian and the middle of the
+        /// selected shape.
         /// </summary>
         public void ComposeDrawing()
         {
@@ -157,8 +159,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             }
             if (!shapes.Contains(SelectedShape)) SelectedShape = shapes.FirstOrDefault();
             composed = shapes.Where(shape => MultiShape || shape == SelectedShape).ToList();
-            if (Projection == null && composed.Count > 0)
-                Project(ShapeMapLayer.CentralMeridian(new ShapeMap(composed.Select(shape => shape.Shape))), SelectedShape.Position);
+            ProjectAbout(composed.SelectMany(shape => shape.Shape.Vertices).Select(point => new Position2D(point.Y, point.X)), SelectedShape?.Position);
+            ConfigureMachines();
             Translate();
         }
 
@@ -168,7 +170,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// </summary>
         public void Translate()
         {
-            layers = composed.Select(shape => new ShapeMapLayer(new ShapeMap(new[] { shape.Shape }), point => shape.Place(Projection, point),
+            layers = composed.Select(shape => new ShapeMapLayer(new ShapeMap(new[] { shape.Shape }), shape.Placing(Projection),
                 shape == SelectedShape ? SelectedShapeColor : ShapeColor, Settings.PointsToRecoverVisibleEdges)).ToList();
             Follow();
             TryRedraw();
@@ -179,7 +181,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// looks from straight above.
         /// </summary>
         public void SetPerspective() =>
-            view.Tilt = Settings.ViewMode == ViewMode.View3D ? Within(Settings.PerspectiveValue, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax) : 0;
+            view.Tilt = Settings.ViewMode == ViewMode.View3D ? PerspectiveWithin(Settings.PerspectiveValue) : 0;
 
         /// <summary>
         /// Sets Zoom, within its limits, to show ViewWidth by ViewHeight metres in the plan's last
@@ -189,12 +191,11 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         {
             zoomPending = width == 0;
             if (!zoomPending)
-                Settings.Zoom = Within(Math.Min(width / Settings.ViewWidth, height / Settings.ViewHeight), Settings.ZoomOutMax, Settings.ZoomInMax);
+                Settings.Zoom = ZoomWithin(Math.Min(width / Settings.ViewWidth, height / Settings.ViewHeight));
         }
 
         public override void Touch(TouchAction action, float x, float y)
         {
-            Arrange();
             var (middle, radius) = Joystick();
             if (ShowJoystick && (knob != null || action == TouchAction.Pressed && Math.Sqrt(Square(x - middle.X) + Square(y - middle.Y)) <= radius))
             {
@@ -221,6 +222,18 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         }
 
         /// <summary>
+        /// Projects the plan about the middle meridian of the positions, the middle (or else the
+        /// first position) in the middle of the view, unless it has a projection or there are none.
+        /// </summary>
+        protected void ProjectAbout(IEnumerable<Position2D> positions, Position2D? middle = null)
+        {
+            if (Projection != null) return;
+            var all = positions.ToList();
+            if (all.Count > 0)
+                Project(GeoProjection.MiddleMeridian(all), middle ?? all[0]);
+        }
+
+        /// <summary>
         /// Turns the selected machine by the degrees clockwise, then drives it the metres forward, as
         /// the joystick asks.
         /// </summary>
@@ -242,8 +255,8 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                 Settings.SectionDefaultActiveColor, Settings.SectionDefaultInactiveColor);
 
         /// <summary>
-        /// Applies a changed setting that the plan does not read as it draws; the plan is then
-        /// repainted.
+        /// Applies a changed setting that the plan does not read as it draws (any other than the
+        /// view's sets the machines' look again); the plan is then repainted.
         /// </summary>
         protected virtual void OnSettingChanged(string name)
         {
@@ -260,8 +273,13 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                     CalculateZoom();
                     break;
                 case nameof(PlanSettings.CameraView):
+                    Follow();
+                    break;
                 case nameof(PlanSettings.PointsToRecoverVisibleEdges):
                     Translate();
+                    break;
+                default:
+                    ConfigureMachines();
                     break;
             }
         }
@@ -288,19 +306,18 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             width = screen.Width;
             height = screen.Height;
             if (zoomPending) CalculateZoom();
-            var machines = Arrange();
             if (Night) screen.Clear(NightGround);
 
             screen.Save();
-            var (min, max) = view.Apply(screen, Within(Settings.Zoom, Settings.ZoomOutMax, Settings.ZoomInMax));
+            var (min, max) = view.Apply(screen, ZoomWithin(Settings.Zoom));
             if (Settings.DrawSquareGrid) grid.Draw(screen, min, max);
             foreach (var layer in layers)
                 layer.Draw(screen, Settings.DrawShapeEdges);
-            foreach (var machine in machines)
+            foreach (var machine in Machines)
                 machine.DrawWorked(screen, Settings.SectionDefaultWorkColor);
             DrawOnGround(screen);
             if (ShowMachines)
-                foreach (var machine in machines)
+                foreach (var machine in Machines)
                     machine.Draw(screen);
             screen.Restore();
 
@@ -329,16 +346,25 @@ namespace Solribex.Presentation.View.Components.GeoPlan
         /// </summary>
         private static double Within(double value, double min, double max) => max > min ? Math.Max(min, Math.Min(max, value)) : value;
 
+        /// <summary>
+        /// The zoom kept within ZoomOutMax and ZoomInMax.
+        /// </summary>
+        private double ZoomWithin(double zoom) => Within(zoom, Settings.ZoomOutMax, Settings.ZoomInMax);
+
+        /// <summary>
+        /// The tilt kept within PerspectiveValueMin and PerspectiveValueMax.
+        /// </summary>
+        private double PerspectiveWithin(double perspective) => Within(perspective, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax);
+
         private static double Square(double value) => value * value;
 
         /// <summary>
-        /// The machines, each set to the look that the settings give it now.
+        /// Sets each machine to the look that the settings give it now.
         /// </summary>
-        private List<Vehicle> Arrange()
+        private void ConfigureMachines()
         {
-            var machines = Machines.ToList();
-            machines.ForEach(ConfigureMachine);
-            return machines;
+            foreach (var machine in Machines)
+                ConfigureMachine(machine);
         }
 
         /// <summary>
@@ -359,7 +385,7 @@ namespace Solribex.Presentation.View.Components.GeoPlan
             else
             {
                 Settings.CameraView = CameraView.Free;
-                double step = PanShare * width / Within(Settings.Zoom, Settings.ZoomOutMax, Settings.ZoomInMax);
+                double step = PanShare * width / ZoomWithin(Settings.Zoom);
                 view.Center = new Point2D(view.Center.X + knob.Value.X * step, view.Center.Y - knob.Value.Y * step);
             }
         }
@@ -386,13 +412,13 @@ namespace Solribex.Presentation.View.Components.GeoPlan
                 var options = new List<(ImageWrapper Glyph, Action Press)>
                 {
                     (in3D ? view3D : view2D, () => Settings.ViewMode = in3D ? ViewMode.View2D : ViewMode.View3D),
-                    (plus, () => Settings.Zoom = Within(Settings.Zoom * MapView.ZoomStep, Settings.ZoomOutMax, Settings.ZoomInMax)),
-                    (minus, () => Settings.Zoom = Within(Settings.Zoom / MapView.ZoomStep, Settings.ZoomOutMax, Settings.ZoomInMax))
+                    (plus, () => Settings.Zoom = ZoomWithin(Settings.Zoom * MapView.ZoomStep)),
+                    (minus, () => Settings.Zoom = ZoomWithin(Settings.Zoom / MapView.ZoomStep))
                 };
                 if (in3D)
                 {
-                    options.Add((up, () => Settings.PerspectiveValue = Within(Settings.PerspectiveValue + Settings.PerspectiveIncrement, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax)));
-                    options.Add((down, () => Settings.PerspectiveValue = Within(Settings.PerspectiveValue - Settings.PerspectiveIncrement, Settings.PerspectiveValueMin, Settings.PerspectiveValueMax)));
+                    options.Add((up, () => Settings.PerspectiveValue = PerspectiveWithin(Settings.PerspectiveValue + Settings.PerspectiveIncrement)));
+                    options.Add((down, () => Settings.PerspectiveValue = PerspectiveWithin(Settings.PerspectiveValue - Settings.PerspectiveIncrement)));
                 }
                 float left = Settings.ViewOptionsPosition == ViewOptionsPosition.TopLeft ? margin : (float)width - margin - options.Count * unit;
                 for (int k = 0; k < options.Count; k++)
