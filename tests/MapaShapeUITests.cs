@@ -75,6 +75,24 @@ namespace Solribex.Tests
         }
 
         [Fact]
+        public void ListsBoundEmptyAndFilledLaterPaintAsTheListsBoundFilled()
+        {
+            var filled = new MapaShapeUI { ZoomValueDefault = 19 };
+            filled.ListaMarcacaoDePontos = new ObservableCollection<Position2D> { At(0, 0) };
+            filled.ListaMarcacaoDePolilinhas = new ObservableCollection<GeoPolyLine2D> { new GeoPolyLine2D(new[] { At(-1, -1), At(1, 1) }) };
+            filled.ListaMarcacaoDePoligonos = new ObservableCollection<GeoPolygon2D> { Field() };
+            var later = new MapaShapeUI { ZoomValueDefault = 19 };
+            later.ListaMarcacaoDePontos = new ObservableCollection<Position2D>();
+            later.ListaMarcacaoDePolilinhas = new ObservableCollection<GeoPolyLine2D>();
+            later.ListaMarcacaoDePoligonos = new ObservableCollection<GeoPolygon2D>();
+            Paint(later);
+            later.ListaMarcacaoDePontos.Add(At(0, 0));
+            later.ListaMarcacaoDePolilinhas.Add(new GeoPolyLine2D(new[] { At(-1, -1), At(1, 1) }));
+            later.ListaMarcacaoDePoligonos.Add(Field());
+            Assert.Equal(0, Difference(Paint(filled), Paint(later)));
+        }
+
+        [Fact]
         public void VehiclesTurnOnACompassMapOrHeadingUpAndTheViewTiltsZoomsAndCentres()
         {
             var ui = new MapaShapeUI { ZoomValueDefault = 19 };

@@ -71,6 +71,21 @@ namespace Solribex.Tests
         }
 
         [Fact]
+        public void DotsAddedToALayerMadeEmptyStandWhereTheyStandInALayerMadeWithThem()
+        {
+            var field = new Collection<GeoPolygon2D> { MapaShapeUITests.Field() };
+            var dots = new Collection<Position2D> { MapaShapeUITests.At(0, 0) };
+            var withDots = new MapaUI();
+            withDots.AddTelemetriaContinua(field, Readings(5), LegendaAscendingCustomStrategy.ExampleLegenda0());
+            withDots.AddTelemetriaPontoal(dots, Readings(15), LegendaAscendingCustomStrategy.ExampleLegenda0(), 0, 5);
+            var empty = new MapaUI();
+            empty.AddTelemetriaPontoal(new Collection<Position2D>(), Readings(), LegendaAscendingCustomStrategy.ExampleLegenda0());
+            empty.AddTelemetriaContinua(field, Readings(5), LegendaAscendingCustomStrategy.ExampleLegenda0());
+            empty.AddToLayerPontos(dots, Readings(15), 5);
+            Assert.Equal(0, Difference(Paint(withDots), Paint(empty)));
+        }
+
+        [Fact]
         public void HistogramsCountTheShapesOfEachClassPerLayerAndOverAllLayers()
         {
             // Five classes 2 wide over 0 to 10; below 0 counts in the first, above 10 in the last.

@@ -88,7 +88,7 @@ namespace Solribex.Presentation.View.Components.GeoWorker
             ProjectAbout(groups.SelectMany(group => group.Group.Items).SelectMany(shape => shape.Positions));
             telemetries = groups.Select(group =>
             {
-                var layer = new TelemetryLayer(group.Kind, Projection, group.Group.Legend, group.Group.SensorIndex);
+                var layer = new TelemetryLayer(group.Kind, () => Projection, group.Group.Legend, group.Group.SensorIndex);
                 layer.Add(group.Group.Items.Select(shape => shape.Positions), group.Group.Items.Select(shape => shape.Readings).ToList(), DotSize);
                 return (group.Shown, layer);
             }).ToList();

@@ -14,9 +14,10 @@ namespace Solribex.Presentation.View.Components.Relatorio
     /// <summary>
     /// A report map of telemetry, north up: layers of dots (pontual), lines (intermitente) and
     /// polygons (contínua) placed by latitude and longitude and painted by their legends, over a
-    /// grid once one is made. The projection's meridian is taken from the shapes that make the
-    /// first layer of a map without layers. Until zoomed, the view fits whatever the layers hold;
-    /// Centralize makes it do so again. Each change asks for its own repaint.
+    /// grid once one is made. The projection's meridian is taken from the first positions given to
+    /// a map whose layers hold none, and places every shape added after. Until zoomed, the view
+    /// fits whatever the layers hold; Centralize makes it do so again. Each change asks for its
+    /// own repaint.
     /// </summary>
     public class MapaRelatorioLayers : SinglePrecisionComponent
     {
@@ -39,7 +40,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
         protected MapView View { get; } = new MapView();
 
         /// <summary>
-        /// Places latitudes and longitudes in metres; about Greenwich until the first layer.
+        /// Places latitudes and longitudes in metres; about Greenwich until the first positions.
         /// </summary>
         protected GeoProjection Projection { get; private set; } = GeoProjection.Greenwich;
 
@@ -181,7 +182,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
                 AddLayer(kind, shapes, readings, null, 0, size);
                 return;
             }
-            ofKind[ofKind.Count - 1].Add(shapes, readings, size);
+            Add(ofKind[ofKind.Count - 1], shapes, readings, size);
             InvalidateDraw();
         }
 
@@ -217,16 +218,12 @@ namespace Solribex.Presentation.View.Components.Relatorio
         protected List<TelemetryLayer> Of(TelemetryKind kind) => layers[(int)kind];
 
         /// <summary>
-        /// A layer of the shapes with their readings, not yet drawn; the first layer of a map
-        /// without layers takes the projection's meridian from its shapes.
+        /// A layer of the shapes with their readings, not yet drawn.
         /// </summary>
         protected TelemetryLayer NewLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, double size)
         {
-            var positions = shapes.ToList();
-            if (!AllLayers.Any())
-                Projection = new GeoProjection(GeoProjection.MiddleMeridian(positions.SelectMany(shape => shape)));
-            var layer = new TelemetryLayer(kind, Projection, legend, sensorIndex);
-            layer.Add(positions, readings, size);
+            var layer = new TelemetryLayer(kind, () => Projection, legend, sensorIndex);
+            Add(layer, shapes, readings, size);
             return layer;
         }
 
@@ -238,6 +235,18 @@ namespace Solribex.Presentation.View.Components.Relatorio
         {
             fitting = false;
             View.Fit(ground, CentredScale);
+        }
+
+        /// <summary>
+        /// Adds the shapes to the layer; the first positions given to a map whose layers hold
+        /// none take the projection's meridian.
+        /// </summary>
+        private void Add(TelemetryLayer layer, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, double size)
+        {
+            var positions = shapes.ToList();
+            if (positions.Any(shape => shape.Any()) && !AllLayers.SelectMany(other => other.Vertices).Any())
+                Projection = new GeoProjection(GeoProjection.MiddleMeridian(positions.SelectMany(shape => shape)));
+            layer.Add(positions, readings, size);
         }
 
         private void AddLayer(TelemetryKind kind, IEnumerable<IEnumerable<Position2D>> shapes, IList<Sensors> readings, LegendWithPaint legend, int sensorIndex, double size)

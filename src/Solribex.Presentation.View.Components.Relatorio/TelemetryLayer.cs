@@ -12,12 +12,13 @@ using Solribex.Presentation.View.Components.Maps;
 namespace Solribex.Presentation.View.Components.Relatorio
 {
     /// <summary>
-    /// A layer of telemetry shapes placed in metres by a projection: dots of a diameter in metres,
-    /// lines, polygons filled and outlined as a ShapeMapLayer's, or markers (outlined dots
-    /// MarkerDiameter pixels across, whatever the zoom). Each shape is painted in the
-    /// legend's colour for its reading of the sensor numbered SensorIndex; a shape without
-    /// readings, or in a layer without a legend, in PlainColor. A hidden layer is not drawn. Its
-    /// vertices are kept in a k-d tree for finding the one nearest a point.
+    /// A layer of telemetry shapes placed in metres by the projection that a function gives as
+    /// they are added: dots of a diameter in metres, lines, polygons filled and outlined as a
+    /// ShapeMapLayer's, or markers (outlined dots MarkerDiameter pixels across, whatever the
+    /// zoom). Each shape is painted in the legend's colour for its reading of the sensor numbered
+    /// SensorIndex; a shape without readings, or in a layer without a legend, in PlainColor. A
+    /// hidden layer is not drawn. Its vertices are kept in a k-d tree for finding the one nearest
+    /// a point.
     /// </summary>
     public class TelemetryLayer
     {
@@ -27,13 +28,13 @@ namespace Solribex.Presentation.View.Components.Relatorio
 
         private static readonly Color MarkerOutline = new Color(0, 0, 0);
 
-        private readonly GeoProjection projection;
+        private readonly Func<GeoProjection> projection;
         private readonly List<(Point2D[] Vertices, Sensors Readings, double Size)> shapes = new List<(Point2D[], Sensors, double)>();
 
         // Each vertex by shape and place in it; built when first searched after a change.
         private KdTree<Tuple<int, int>> tree;
 
-        public TelemetryLayer(TelemetryKind kind, GeoProjection projection, LegendWithPaint legend, int sensorIndex)
+        public TelemetryLayer(TelemetryKind kind, Func<GeoProjection> projection, LegendWithPaint legend, int sensorIndex)
         {
             Kind = kind;
             this.projection = projection;
@@ -68,7 +69,7 @@ namespace Solribex.Presentation.View.Components.Relatorio
             int k = 0;
             foreach (var shape in positions)
             {
-                shapes.Add((shape.Select(projection.ToMetres).ToArray(), k < readings.Count ? readings[k] : null, size));
+                shapes.Add((shape.Select(projection().ToMetres).ToArray(), k < readings.Count ? readings[k] : null, size));
                 k++;
             }
             tree = null;
