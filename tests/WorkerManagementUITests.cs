@@ -122,6 +122,21 @@ namespace Solribex.Tests
         }
 
         [Fact]
+        public void AControllerInTheCollectionWhenItIsBoundShowsItsTelemetryUntilItIsRemoved()
+        {
+            var ui = Plan();
+            ui.ShowTelemetryPontual = true;
+            var none = Paint(ui);
+            var controller = new DeviceController();
+            controller.TelemetryPontuals.Legend = LegendaAscendingCustomStrategy.ExampleLegenda0();
+            controller.TelemetryPontuals.Items.Add(new TelemetryShape(new[] { new Position2D(64, -22.6) }, new Sensors(new float[] { 80 })));
+            ui.Controllers = new ObservableCollection<DeviceController> { controller };
+            Assert.True(Count(Paint(ui), Red) > 10, "the controller's dot shows");
+            ui.Controllers.Remove(controller);
+            Assert.Equal(0, Difference(none, Paint(ui)));
+        }
+
+        [Fact]
         public void EachTelemetryGroupOfTheFirstControllerShowsWhileItsSettingIsOn()
         {
             var ui = Plan();

@@ -21,9 +21,10 @@ namespace Solribex.Presentation.View.Components.GeoWorker
     /// DeviceWorking… settings, its sections on or off as the machine's Sections say, and standing
     /// where ChangeDeviceWorkingPosition last placed it (at first where the machine was when it
     /// joined DeviceWorkings). Over the ground it draws the telemetry of the controller last given to
-    /// ShowTelemetries, each group while its Show… setting is on. The selected machine is the
-    /// first DeviceWorkingSim, or without one the first machine; the joystick is always shown. The
-    /// first shapes, machines or telemetry of a plan without a projection project it.
+    /// ShowTelemetries, or of the first of the Worker's Controllers when they change, each group
+    /// while its Show… setting is on. The selected machine is the first DeviceWorkingSim, or
+    /// without one the first machine; the joystick is always shown. The first shapes, machines or
+    /// telemetry of a plan without a projection project it.
     /// </summary>
     public class WorkManagement : PlanComponent
     {
@@ -45,6 +46,7 @@ namespace Solribex.Presentation.View.Components.GeoWorker
                 Place();
                 TryRedraw();
             };
+            Worker.Controllers.CollectionChanged += (sender, e) => ShowTelemetries(Worker.Controllers.FirstOrDefault());
             ComposeDrawing();
         }
 
