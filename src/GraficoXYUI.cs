@@ -100,7 +100,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             }
         }
 
-        public static readonly BindableProperty XLableProperty = BindableProperty.Create(
+        public static readonly BindableProperty XAxisLabelProperty = BindableProperty.Create(
             propertyName: "XAxisLabel",
             returnType: typeof(string),
             declaringType: typeof(string),
@@ -110,17 +110,17 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         public string XAxisLabel
         {
-            get => (string)GetValue(XLableProperty);
+            get => (string)GetValue(XAxisLabelProperty);
             set
             {
                 if (string.Equals(XAxisLabel, value, StringComparison.Ordinal)) return;
 
-                SetValue(XLableProperty, value);
+                SetValue(XAxisLabelProperty, value);
                 OnPropertyChanged();
             }
         }
 
-        public static readonly BindableProperty YLableProperty = BindableProperty.Create(
+        public static readonly BindableProperty YAxisLabelProperty = BindableProperty.Create(
             propertyName: "YAxisLabel",
             returnType: typeof(string),
             declaringType: typeof(string),
@@ -130,12 +130,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         public string YAxisLabel
         {
-            get => (string)GetValue(YLableProperty);
+            get => (string)GetValue(YAxisLabelProperty);
             set
             {
                 if (string.Equals(YAxisLabel, value, StringComparison.Ordinal)) return;
 
-                SetValue(YLableProperty, value);
+                SetValue(YAxisLabelProperty, value);
                 OnPropertyChanged();
             }
         }
@@ -185,7 +185,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         public GraficoXYUI() : base(useOpenGl: false)
         {
             // The chart is built here rather than as the property default, so each control gets
-            // its own instance; setting it also runs GraficoXYPropertyChanged.
+            // its own instance; setting it also runs GraficoXYPropertyChanged, which hands it the
+            // properties' labels, zoom, width and centring.
             GraficoXY = new Graficos.GraficoXY(
                 new SkiaSinglePrecisionScreenFactory(),
                 "X", "Y",
@@ -205,10 +206,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
             graficoUI.OnPropertyChanged(nameof(GraficoXY));
 
-            // A replacement chart is handed whatever values buffer is already bound so it does not
-            // start empty; the points buffer is not passed on here.
+            if (graficoUI.GraficoXY is null) return;
+
+            // A replacement chart is handed the bound buffers and settings, so it does not start
+            // empty or with its own labels, zoom, width and centring.
             if (graficoUI.ValuesToDrawList is not null)
                 graficoUI.GraficoXY.SetAndDrawValuesList(graficoUI.ValuesToDrawList);
+            graficoUI.GraficoXY.SetAndDrawPointsList(graficoUI.PointsToDrawList);
+            graficoUI.GraficoXY.SetZoom(graficoUI.Zoom);
+            graficoUI.GraficoXY.SetWidth(graficoUI.Width);
+            graficoUI.GraficoXY.SetXAxisLabel(graficoUI.XAxisLabel);
+            graficoUI.GraficoXY.SetYAxisLabel(graficoUI.YAxisLabel);
+            graficoUI.GraficoXY.SetCentralizePointsMode(graficoUI.CentralizeInMediaMode);
         }
 
         private static void ZoomPropertyChanged(BindableObject bindable, object oldValue, object newValue)
@@ -224,9 +233,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindable is not GraficoXYUI graficoUI || oldValue == newValue) return;
 
-            // The notification names Zoom, not Width, so bindings watching Width are not told by
-            // this handler.
-            graficoUI.OnPropertyChanged(nameof(Zoom));
+            graficoUI.OnPropertyChanged(nameof(Width));
 
             graficoUI.GraficoXY.SetWidth((float)newValue);
         }
@@ -309,8 +316,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (bindable is not GraficoXYUI graficoUI || oldValue == newValue) return;
 
-            // The notification names YAxisLabel, not CentralizeInMediaMode.
-            graficoUI.OnPropertyChanged(nameof(YAxisLabel));
+            graficoUI.OnPropertyChanged(nameof(CentralizeInMediaMode));
 
             graficoUI.GraficoXY.SetCentralizePointsMode((Graficos.GraficoXY.CentralizeInMediaMode)newValue);
         }

@@ -1,9 +1,14 @@
+using System;
+using System.Reflection;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
 using Solribex.Mathematics.Model.Geometry.SinglePrecision;
 using Solribex.Presentation.View.Components.Graficos;
 using Solribex.Presentation.View.Components.XamarinForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
 using Xunit;
 using static Solribex.Tests.Pixels;
 
@@ -43,6 +48,29 @@ namespace Solribex.Tests
             var centred = EachChangesThePainting(ui, () => ui.CentralizeInMediaMode = GraficoXY.CentralizeInMediaMode.CentralizeInMedia);
             Assert.Equal(Line, centred.GetPixel(100, 94));
             EachChangesThePainting(ui, () => ui.Width = 20, () => ui.XAxisLabel = "tempo", () => ui.YAxisLabel = "rpm");
+        }
+
+        /// <summary>
+        /// The one platform service that the XAML loader asks for: the assemblies to find types in.
+        /// </summary>
+        public class Assemblies : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args) =>
+                method.Name == nameof(IPlatformServices.GetAssemblies) ? AppDomain.CurrentDomain.GetAssemblies() : throw new NotSupportedException(method.Name);
+        }
+
+        [Fact]
+        public void TheAxisLabelsBindFromMarkup()
+        {
+            Device.PlatformServices = DispatchProxy.Create<IPlatformServices, Assemblies>();
+            var view = new ContentView().LoadFromXaml("<ContentView xmlns='http://xamarin.com/schemas/2014/forms' " +
+                "xmlns:c='clr-namespace:Solribex.Presentation.View.Components.XamarinForms;assembly=Solribex.Presentation.View.Components.XamarinForms'>" +
+                "<c:GraficoXYUI XAxisLabel='{Binding X}' YAxisLabel='{Binding Y}'/></ContentView>");
+            var ui = (GraficoXYUI)view.Content;
+            var unbound = Paint(ui);
+            view.BindingContext = new { X = "tempo", Y = "rpm" };
+            Assert.Equal(("tempo", "rpm"), (ui.XAxisLabel, ui.YAxisLabel));
+            Assert.True(Difference(unbound, Paint(ui)) > 0, "the chart shows the bound labels");
         }
 
         [Fact]
