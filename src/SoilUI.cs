@@ -19,8 +19,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
        
         #region ***** Metodos e Propriedades normais *****
 
-        private static event Action<string, string> SetLatitudeAndLongitudeTextDelegate;
-        private static event Action<string, string> SetLatitudeAndLongitudeTextClickPointActionDelegate;
+        private event Action<string, string> SetLatitudeAndLongitudeTextDelegate;
+        private event Action<string, string> SetLatitudeAndLongitudeTextClickPointActionDelegate;
 
 
         public static readonly BindableProperty MapaComponentProperty = BindableProperty.Create("MapaComponent", typeof(MapaComponent), typeof(MapaComponent), default(MapaComponent), BindingMode.TwoWay, null, MapaComponentChanged);
@@ -141,9 +141,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         public SoilUI() : base(true)
         {
-            // The coordinate setters are stored in static events, so they are shared by all SoilUI
-            // instances. These fields hold whatever the most recent constructor assigned. They are
-            // set before the component, so MapaComponentChanged hands them to it.
+            // The coordinate setters are stored in this control's own events. They are set before
+            // the component, so MapaComponentChanged hands them to it.
             SetLatitudeAndLongitudeTextDelegate = SetLatitudeAndLongitudeText;
             SetLatitudeAndLongitudeTextClickPointActionDelegate = SetClickPointLatitudeAndLongitudeText;            
             // The component is created with the SkiaSharp single-precision screen and image
@@ -433,11 +432,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             if (soilUI.MapaComponent != null)
             {
                 soilUI.MapaComponent = (MapaComponent)newValue;
-                // These are the static events that the constructor points at this control's
-                // setters. They let the component push cursor and click coordinates back into the
-                // bindable text properties.
-                soilUI.MapaComponent.SetLatitudeAndLongitudeTextAction = SetLatitudeAndLongitudeTextDelegate;
-                soilUI.MapaComponent.SetLatitudeAndLongitudeTextClickPointAction = SetLatitudeAndLongitudeTextClickPointActionDelegate;
+                // These are the events that the constructor points at this control's setters.
+                // They let the component push cursor and click coordinates back into the bindable
+                // text properties.
+                soilUI.MapaComponent.SetLatitudeAndLongitudeTextAction = soilUI.SetLatitudeAndLongitudeTextDelegate;
+                soilUI.MapaComponent.SetLatitudeAndLongitudeTextClickPointAction = soilUI.SetLatitudeAndLongitudeTextClickPointActionDelegate;
             }
             soilUI.OnPropertyChanged("MapaComponent");
         }
@@ -474,23 +473,26 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 var minLatitude = points.Min(y => y.Latitude.Metre.Value);
                 var maxLatitude = points.Max(y => y.Latitude.Metre.Value);
 
-                // The point size is set by the larger of the two extents of the point cloud, so a
-                // cloud that is wide but short gets the same size as one that is tall but narrow.
+                // The point size is set by the larger of the two extents of the point cloud, against
+                // the control's side along it.
                 var maxDistance = Math.Max(maxLongeitude - minLongeitude, maxLatitude - minLatitude);
 
                 float sizeFloat;
-                // The wider extent is divided by the control's Height, and the taller one by its
-                // Width. For example, a longitude span of 400 and a latitude span of 100 on a
-                // control 800 high give 400 / 800 * 4 = 2. The factor 4 scales the size up
+                // The wider extent is divided by the control's Width, and the taller one by its
+                // Height. For example, a longitude span of 400 and a latitude span of 100 on a
+                // control 800 wide give 400 / 800 * 4 = 2. The factor 4 scales the size up
                 // uniformly.
                 if (maxLongeitude - minLongeitude > maxLatitude - minLatitude)
                 {
-                    sizeFloat = (float)((maxDistance / soilUI.Height) * 4);
+                    sizeFloat = (float)((maxDistance / soilUI.Width) * 4);
                 }
                 else
                 {
-                    sizeFloat = (float)((maxDistance / soilUI.Width) * 4);
+                    sizeFloat = (float)((maxDistance / soilUI.Height) * 4);
                 }
+                // A lone point, or a control not laid out yet (Width and Height -1), gives no
+                // size; the points then take the default of 1 metre.
+                if (!(sizeFloat > 0)) sizeFloat = 1;
 
                 // Points from a shape map carry no sensor readings, so an empty sensor collection
                 // is passed.
@@ -576,12 +578,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 float sizeFloat;
                 if (maxLongeitude - minLongeitude > maxLatitude - minLatitude)
                 {
-                    sizeFloat = (float)((maxDistance / soilUI.Height) * 4);
+                    sizeFloat = (float)((maxDistance / soilUI.Width) * 4);
                 }
                 else
                 {
-                    sizeFloat = (float)((maxDistance / soilUI.Width) * 4);
+                    sizeFloat = (float)((maxDistance / soilUI.Height) * 4);
                 }
+                if (!(sizeFloat > 0)) sizeFloat = 1;
 
                 // The point size is computed exactly as in the plain handler, so both kinds of
                 // layer draw points at the same scale.

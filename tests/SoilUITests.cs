@@ -6,9 +6,12 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.IO.Esri;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
+using Solribex.Drawing.Engine.SkiaSharp;
+using Solribex.Drawing.Engine.SkiaSharp.Screens.SinglePrecision;
 using Solribex.Mathematics.Model.Dimensions.PlaneAngle;
 using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Mathematics.Model.Geographic;
+using Solribex.Presentation.View.Components.MapaShape;
 using Solribex.Presentation.View.Components.Relatorio;
 using Solribex.Presentation.View.Components.Relatorio.Strategies;
 using Solribex.Presentation.View.Components.XamarinForms;
@@ -57,9 +60,31 @@ namespace Solribex.Tests
         }
 
         [Fact]
+        public void AShapeMapsPointsShowBeforeLayoutAndAreSizedByTheSideAlongTheirSpread()
+        {
+            Geometry At(double longitude) => new GeometryFactory().CreatePoint(new Coordinate(longitude, 64));
+            // A lone point bound before layout: a dot of 1 m, 3.35 pixels across at zoom level 19.
+            var ui = new SoilUI();
+            ui.MapaComponent.ZoomValueDefault = 19;
+            ui.ShapeMap = Read(Write(ShapeType.Point, At(-22.6)));
+            Assert.True(Count(Paint(ui), Plain) > 0);
+
+            // Two points 97.5 m apart east-west on a view 400 wide: dots 97.5 / 400 × 4 m across,
+            // about 3 pixels, not four times that by the view's height.
+            var wide = new SoilUI();
+            wide.MapaComponent.ZoomValueDefault = 19;
+            Paint(wide, 400, 100);
+            wide.ShapeMap = Read(Write(ShapeType.Point, At(-22.601), At(-22.599)));
+            Assert.InRange(Count(Paint(wide, 400, 100), Plain), 2, 60);
+        }
+
+        [Fact]
         public void ATouchTellsTheLatitudeAndLongitudeUnderItAsText()
         {
             var ui = new SoilUI();
+            // A component set after another control is made tells this control's texts.
+            var other = new SoilUI();
+            ui.MapaComponent = new MapaComponent(new SkiaSinglePrecisionScreenFactory(), new SkiaImageFactory());
             ui.ShapeMap = new ShapeMap(Read(Write(ShapeType.Polygon, Shapefiles.Field)).Shapes);
             Paint(ui);
             // The view is centred on the field's middle, 64° N 22.6° W, at zoom level 15: 2^23
@@ -67,6 +92,7 @@ namespace Solribex.Tests
             SKRasterRenderer.Touch(ui, SKTouchAction.Pressed, 100, 100);
             Assert.Equal(("64.000000", "-22.600000"), (ui.ClickPointLatitudeText, ui.ClickPointLongitudeText));
             Assert.Null(ui.LatitudeText);
+            Assert.Null(other.ClickPointLatitudeText);
             SKRasterRenderer.Touch(ui, SKTouchAction.Moved, 100, 0);
             Assert.Equal(((64 + 100 * 360 / Math.Pow(2, 23)).ToString("F6", CultureInfo.InvariantCulture), "-22.600000"), (ui.LatitudeText, ui.LongitudeText));
             Assert.Equal("64.000000", ui.ClickPointLatitudeText);
