@@ -97,13 +97,17 @@ namespace Solribex.Tests
             model.EditLayer = true;
             Assert.Equal((true, false, false), (model.PerspectiveMode, model.EditLayer, model.EditPontos));
 
+            // Navigation turned on while a layer is edited ends the edit.
             model.NavigationMode = false;
             model.EditLayer = true;
             model.EditShape = true;
             model.EditPontos = true;
             model.NavigationMode = true;
-            Assert.Equal((true, true, true), (model.EditLayer, model.EditShape, model.EditPontos));
+            Assert.Equal((false, false, false), (model.EditLayer, model.EditShape, model.EditPontos));
             model.NavigationMode = false;
+            model.EditLayer = true;
+            model.EditShape = true;
+            model.EditPontos = true;
             model.EditShape = false;
             Assert.False(model.EditPontos);
             model.EditShape = true;
@@ -113,16 +117,23 @@ namespace Solribex.Tests
         }
 
         [Fact]
-        public void GuideLoadShapeMapAddsEachLoadedMap()
+        public void GuideLoadShapeMapAddsEachLoadedMapOnTheThreadItStartedOn()
         {
-            var guide = new ViewModelGuide();
+            using var main = new ThreadContext();
+            ViewModelGuide guide = null;
+            Thread addedOn = null;
             void Put(string field, object dialog) =>
                 typeof(ViewModelGuide).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(guide, dialog);
-            Put("openShapeFileDialog", new GivenFiles(Field.Shp, Field.Dbf));
-            Put("messageDialog", new Messages());
-
-            guide.LoadShapeMap();
-            WaitFor(() => guide.ShapeMaps.Count == 1);
+            main.Send(_ =>
+            {
+                guide = new ViewModelGuide();
+                Put("openShapeFileDialog", new GivenFiles(Field.Shp, Field.Dbf));
+                Put("messageDialog", new Messages());
+                guide.ShapeMaps.CollectionChanged += (sender, e) => addedOn = Thread.CurrentThread;
+                guide.LoadShapeMap();
+            }, null);
+            WaitFor(() => addedOn != null);
+            Assert.Same(main.Thread, addedOn);
             guide.LoadShapeMap();
             WaitFor(() => guide.ShapeMaps.Count == 2);
             Assert.All(guide.ShapeMaps, map => Assert.IsType<PolygonShape>(Assert.Single(map.Shapes)));

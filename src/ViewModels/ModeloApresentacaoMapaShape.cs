@@ -87,8 +87,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
             }
         }
         /// <summary>
-        /// Turning navigation on or off clears EditShape and EditPontos only while editLayer is
-        /// already false; with a layer being edited, the edit flags stay as they are.
+        /// Turning navigation on ends layer, shape and point editing, which navigation mode
+        /// refuses; turning it off clears shape and point editing left without a layer.
         /// </summary>
         public bool NavigationMode
         {
@@ -98,7 +98,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
                 if (navigationMode == value) return;
                 navigationMode = value;
 
-                if (!editLayer)
+                if (navigationMode || !editLayer)
                 {
                     EditLayer = false;
                     EditShape = false;
@@ -318,6 +318,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
                 var (shx, dbf) = await openShapeFileDialog.OpenShapeFileAsync().WithSync();
                 if (shx == null || dbf == null)
                 {
+                    shx?.Dispose();
+                    dbf?.Dispose();
                     // WithSync keeps the continuation on the captured context, unlike the
                     // ConfigureAwait(false) used in the catch blocks.
                     await messageDialog.ShowAsync("No Files", "Selected", EventLevel.High).WithSync();
@@ -335,13 +337,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
 
         /// <summary>
         /// Replaces the current ShapeMap with the parsed one; a parse error leaves the previous map
-        /// in place.
+        /// in place. The streams are closed either way.
         /// </summary>
         private async void ReadShapeFromExternalFolder((Stream shx, Stream dbf) shape)
         {
             try
             {
-                ShapeMap = ShapefileParser.ReadShapeFile(shape.shx, shape.dbf);
+                using (shape.shx)
+                using (shape.dbf)
+                    ShapeMap = ShapefileParser.ReadShapeFile(shape.shx, shape.dbf);
             }
 
             catch (InvalidOperationException ex)

@@ -75,12 +75,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
 
             try
             {
-                // ConfigureAwait(false) means the code after this await, including ShapeMaps.Add,
-                // may run off the UI thread.
-                var (shx, dbf) = await openShapeFileDialog.OpenShapeFileAsync().ConfigureAwait(false);
+                // WithSync keeps the code after this await, ShapeMaps.Add included, on the
+                // context the load started on, the UI thread's.
+                var (shx, dbf) = await openShapeFileDialog.OpenShapeFileAsync().WithSync();
 
                 if (shx == null || dbf == null)
                 {
+                    shx?.Dispose();
+                    dbf?.Dispose();
                     await messageDialog.ShowAsync("No Files" , "Selected", EventLevel.High).ConfigureAwait(false);
                     return;
                 }
@@ -110,13 +112,17 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
         }
 
         /// <summary>
-        /// Parse failures show the parser's message and add nothing to ShapeMaps.
+        /// Parse failures show the parser's message and add nothing to ShapeMaps. The streams are
+        /// closed either way.
         /// </summary>
         private async void ParseShapeMapFiles((Stream shx, Stream dbf) shape)
         {
             try
             {
-                var shapeMap = ShapefileParser.ReadShapeFile(shape.shx, shape.dbf);
+                ShapeMap shapeMap;
+                using (shape.shx)
+                using (shape.dbf)
+                    shapeMap = ShapefileParser.ReadShapeFile(shape.shx, shape.dbf);
 
                 ShapeMaps.Add(shapeMap);
             }
