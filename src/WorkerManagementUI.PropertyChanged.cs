@@ -242,11 +242,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                     #endregion
                 }
             }
-            else if (e.Action == NotifyCollectionChangedAction.Reset && e.OldItems != null)
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                // Only runs when the Reset event carries OldItems. When it carries none, nothing
-                // is unsubscribed or removed from the worker in this handler.
-                foreach (DeviceController oldController in e.OldItems)
+                // A Reset carries no old items, so the worker's own controllers are walked, in a
+                // copy, as each is removed from the worker.
+                foreach (DeviceController oldController in WorkManagement.Worker.Controllers.ToList())
                 {
                     // Remove o evento 
                     oldController.PropertyChanged -= Application_PropertyChanged;
@@ -319,7 +319,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         }
         /// <summary>
         /// Unlike the other collection handlers this checks NewItems and OldItems regardless of the
-        /// action, so a Replace both subscribes the new item and unsubscribes the old one.
+        /// action, so a Replace both subscribes the new item and unsubscribes the old one; a Reset,
+        /// which carries no old items, lets go of every machine the worker holds.
         /// </summary>
         private void DeviceWorkings_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -332,9 +333,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                     WorkManagement.Worker.AddDeviceWorking(newController);
                 }
             }
-            if (e.OldItems != null)
+            var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? WorkManagement.Worker.DeviceWorkings.ToList() : e.OldItems;
+            if (oldItems != null)
             {
-                foreach (DeviceWorking oldController in e.OldItems)
+                foreach (DeviceWorking oldController in oldItems)
                 {
                     // Remove o evento
                     oldController.PropertyChanged -= Application_PropertyChanged;

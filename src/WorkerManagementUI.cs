@@ -25,8 +25,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         public static readonly BindableProperty CameraViewProperty = BindableProperty.Create(propertyName: nameof(CameraView), returnType: typeof(CameraView), declaringType: typeof(WorkerManagementUI), defaultValue: default(CameraView), propertyChanged: CameraViewPropertyChanged);
         /// <summary>
-        /// A default value made with new is one shared instance, so every control left at the
-        /// default holds the same collection object.
+        /// A default value made with new is one shared instance, so the constructor gives each
+        /// control a collection of its own.
         /// </summary>
         public static readonly BindableProperty ControllersProperty = BindableProperty.Create(propertyName: nameof(Controllers), returnType: typeof(ObservableCollection<DeviceController>), declaringType: typeof(WorkerManagementUI), defaultValue: new ObservableCollection<DeviceController>(), propertyChanged: ControllersPropertyChanged);
         public static readonly BindableProperty DeviceWorkingApplyingDefaultColorProperty = BindableProperty.Create(propertyName: nameof(DeviceWorkingApplyingDefaultColor), returnType: typeof(Color), declaringType: typeof(WorkerManagementUI), defaultValue: default(Color), propertyChanged: DeviceWorkingApplyingDefaultColorPropertyChanged);
@@ -84,6 +84,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             // The SkiaSharp screen and image factories decide how the engine renders; the shape
             // file dialog is the Xamarin.Forms implementation.
             WorkManagement = new WorkManagement(new SkiaDoublePrecisionScreenFactory(), new SkiaImageFactory(), new XamarinFormsOpenShapeFileDialog());
+            Controllers = new ObservableCollection<DeviceController>();
             this.KeepAspectRatio = true;
             this.BackgroundColor = Xamarin.Forms.Color.FromRgb(68, 165, 44);
         }

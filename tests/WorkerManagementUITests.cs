@@ -60,6 +60,8 @@ namespace Solribex.Tests
             var south = Paint(ui);
             Assert.Equal(Yellow, south.GetPixel(100, 150));
             Assert.NotEqual(Yellow, south.GetPixel(100, 50));
+            ui.DeviceWorkings.Clear();
+            Assert.NotEqual(Yellow, Paint(ui).GetPixel(100, 150));
         }
 
         [Fact]
@@ -134,15 +136,19 @@ namespace Solribex.Tests
             Assert.True(Count(Paint(ui), Red) > 10, "the controller's dot shows");
             ui.Controllers.Remove(controller);
             Assert.Equal(0, Difference(none, Paint(ui)));
+            ui.Controllers.Add(controller);
+            ui.Controllers.Clear();
+            Assert.Equal(0, Difference(none, Paint(ui)));
         }
 
         [Fact]
         public void EachTelemetryGroupOfTheFirstControllerShowsWhileItsSettingIsOn()
         {
             var ui = Plan();
+            // Added to the control's own first collection, which no other control shares.
             var controller = new DeviceController();
-            ui.Controllers = new ObservableCollection<DeviceController>();
             ui.Controllers.Add(controller);
+            Assert.Empty(new WorkerManagementUI().Controllers);
             Position2D Near(double metresNorth, double metresEast) => new Position2D(64 + metresNorth * North, -22.6 + metresEast * East);
             Position2D[] dot = { Near(5, 5) }, line = { Near(-10, -10), Near(10, -5) }, ring = { Near(-5, 0), Near(-5, 10), Near(-15, 10), Near(-15, 0) };
             var groups = new (TelemetryGroup Group, Action<bool> Show, Position2D[] Shape)[]
