@@ -514,8 +514,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         /// <summary>
         /// Moves the wiring from the old collection to the new one. The old collection loses its
-        /// CollectionChanged handler, and every shape currently held by the Application is
-        /// unsubscribed. The Application is handed the new value at once (null included), so it
+        /// CollectionChanged handler, and every shape of the old collection is unsubscribed. The Application is handed the new value at once (null included), so it
         /// never keeps a collection the control no longer listens to, and the "Shapes" it announces
         /// back finds this property already on that value.
         /// </summary>
@@ -534,13 +533,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                     {
                         oldCollection.CollectionChanged -= control.Shapes_CollectionChanged ;
 
-                        if (control.GeoPlanWorks.Application.Shapes != null)
+                        if (oldValue is ObservableCollection<ObjectShape> oldShapes)
                         {
 
-                            // This iterates the Application's current Shapes, not oldValue. The
-                            // two only match while the Application and this property point at the
-                            // same collection.
-                            foreach (ObjectShape os in control.GeoPlanWorks.Application.Shapes)
+                            // This iterates oldValue, not the Application's current Shapes, which
+                            // the Application may already have replaced with the one it announced.
+                            foreach (ObjectShape os in oldShapes)
                                 os.PropertyChanged -= control.Application_PropertyChanged;
                         }
 
@@ -1699,6 +1697,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             else if (sender is ObjectShape objectShape )
             {
                 #region ObjectShape PropertyChanged
+                // A shape no longer in Shapes, cleared by a Reset that names no old items, is let
+                // go at its next change and redraws nothing.
+                if (this.Shapes?.Contains(objectShape) != true)
+                {
+                    objectShape.PropertyChanged -= this.Application_PropertyChanged;
+                    return;
+                }
                 // A position change needs Translate before Redraw so the drawing follows the moved
                 // shape. Redraw is used rather than TryRedraw, so this repaint is not left to
                 // TryRedraw's own conditions.
@@ -1730,7 +1735,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             OnPropertyChanged("Shapes") ;
 
             // NewItems and OldItems are null for actions that carry no items, such as Reset.
-            // Shapes removed by a Reset therefore keep their subscriptions here.
+            // Shapes removed by a Reset keep their subscriptions here until their next change,
+            // which Application_PropertyChanged ignores and unsubscribes.
             if ( e.NewItems != null)
             {
                 // The cast inside foreach throws InvalidCastException if an item is not an
