@@ -491,6 +491,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 		protected virtual void ClearAllVehicles() 
 		{
 			this.MapaComponent.ClearAllVehicles();
+			this.CurrentVehiclesIndex = -1;
 		}
 
 		protected void ShowHideSpecificLayerPontos(int index, bool isVisible) => this.MapaComponent.ShowHideSpecificLayerPontual(index, isVisible);
@@ -737,11 +738,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 			}
             else
             {
-                // A non-null assignment always builds a new layer without centring. The field then
-                // takes the counter as advanced by CriarLayerPontosKdTree, and later rebuilds and
-                // the null clear use that value. The layer built for a previous list is neither
-                // rebuilt nor cleared here.
-                xamarinMapView.CriarLayerPontosKdTree(xamarinMapView.ListaMarcacaoDePontos, false);
+                // A non-null assignment builds the list's layer without centring: a new one the
+                // first time, whose number the field then takes from the counter as advanced by
+                // CriarLayerPontosKdTree, and after that in place of the previous list's layer.
+                // Later rebuilds and the null clear use that number.
+                xamarinMapView.CriarLayerPontosKdTree(xamarinMapView.ListaMarcacaoDePontos, false, xamarinMapView.listaMarcacaoDePontosIndex);
                 xamarinMapView.listaMarcacaoDePontosIndex = xamarinMapView.MapaComponent.CurrentLayerPontosIndex;
             }
             xamarinMapView.OnPropertyChanged(nameof(ListaMarcacaoDePontos));
@@ -770,7 +771,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 			}
 			else
             {
-                xamarinMapView.CriarLayerPolyLineKdTree(xamarinMapView.ListaMarcacaoDePolilinhas, false);
+                xamarinMapView.CriarLayerPolyLineKdTree(xamarinMapView.ListaMarcacaoDePolilinhas, false, xamarinMapView.listaMarcacaoDePolilinhasIndex);
                 xamarinMapView.listaMarcacaoDePolilinhasIndex = xamarinMapView.MapaComponent.CurrentLayerPolylineIndex;
             }
             xamarinMapView.OnPropertyChanged(nameof(ListaMarcacaoDePolilinhas));
@@ -799,7 +800,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 			}
             else
             {
-                xamarinMapView.CriarLayerPolygonosKdTree(xamarinMapView.ListaMarcacaoDePoligonos, false);
+                xamarinMapView.CriarLayerPolygonosKdTree(xamarinMapView.ListaMarcacaoDePoligonos, false, xamarinMapView.listaMarcacaoDePoligonosIndex);
                 xamarinMapView.listaMarcacaoDePoligonosIndex = xamarinMapView.MapaComponent.CurrentLayerPolygonIndex;
             }
             xamarinMapView.OnPropertyChanged(nameof(ListaMarcacaoDePoligonos));

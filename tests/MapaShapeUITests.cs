@@ -75,12 +75,16 @@ namespace Solribex.Tests
         }
 
         [Fact]
-        public void ListsBoundEmptyAndFilledLaterPaintAsTheListsBoundFilled()
+        public void ListsBoundEmptyAndFilledLaterOrReplacedPaintAsTheListsBoundFilled()
         {
+            void Fill(MapaShapeUI ui)
+            {
+                ui.ListaMarcacaoDePontos = new ObservableCollection<Position2D> { At(0, 0) };
+                ui.ListaMarcacaoDePolilinhas = new ObservableCollection<GeoPolyLine2D> { new GeoPolyLine2D(new[] { At(-1, -1), At(1, 1) }) };
+                ui.ListaMarcacaoDePoligonos = new ObservableCollection<GeoPolygon2D> { Field() };
+            }
             var filled = new MapaShapeUI { ZoomValueDefault = 19 };
-            filled.ListaMarcacaoDePontos = new ObservableCollection<Position2D> { At(0, 0) };
-            filled.ListaMarcacaoDePolilinhas = new ObservableCollection<GeoPolyLine2D> { new GeoPolyLine2D(new[] { At(-1, -1), At(1, 1) }) };
-            filled.ListaMarcacaoDePoligonos = new ObservableCollection<GeoPolygon2D> { Field() };
+            Fill(filled);
             var later = new MapaShapeUI { ZoomValueDefault = 19 };
             later.ListaMarcacaoDePontos = new ObservableCollection<Position2D>();
             later.ListaMarcacaoDePolilinhas = new ObservableCollection<GeoPolyLine2D>();
@@ -90,6 +94,15 @@ namespace Solribex.Tests
             later.ListaMarcacaoDePolilinhas.Add(new GeoPolyLine2D(new[] { At(-1, -1), At(1, 1) }));
             later.ListaMarcacaoDePoligonos.Add(Field());
             Assert.Equal(0, Difference(Paint(filled), Paint(later)));
+
+            // Lists replaced by others leave nothing of theirs behind.
+            var replaced = new MapaShapeUI { ZoomValueDefault = 19 };
+            replaced.ListaMarcacaoDePontos = new ObservableCollection<Position2D> { At(1, 1), At(-1, -1) };
+            replaced.ListaMarcacaoDePolilinhas = new ObservableCollection<GeoPolyLine2D> { new GeoPolyLine2D(new[] { At(1, -1), At(-1, 1) }) };
+            replaced.ListaMarcacaoDePoligonos = new ObservableCollection<GeoPolygon2D> { new GeoPolygon2D(new[] { At(0, 0), At(0.5, 0), At(0.5, 0.5) }) };
+            Paint(replaced);
+            Fill(replaced);
+            Assert.Equal(0, Difference(Paint(filled), Paint(replaced)));
         }
 
         [Fact]
