@@ -735,18 +735,17 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 return;
             }
 
-            // A null or non-ShapeMap value returns before the layers are cleared, so the old
-            // shapes stay on screen when the map is set to null.
+            // All three layers are emptied before anything is added, so a new map replaces the
+            // shapes of the previous one instead of stacking on top of them, and a null map takes
+            // them away.
+            comp.ClearAllPolygonos();
+            comp.ClearAllPontos();
+            comp.ClearAllPolyLines();
+
             if (!(newValue is ShapeMap shapemap))
             {
                 return;
             }
-
-            // All three layers are emptied before anything is added, so a new map replaces the
-            // shapes of the previous one instead of stacking on top of them.
-            comp.ClearAllPolygonos();
-            comp.ClearAllPontos();
-            comp.ClearAllPolyLines();
 
             // points
             var points = shapemap.Shapes.OfType<PointShape>().Select(point => point.Point).ToList();
@@ -768,21 +767,22 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 double maxLongitude = positionsPoints.Max(x => x.Longitude.Metre.Value);
                 double minLatitude = positionsPoints.Min(y => y.Latitude.Metre.Value);
                 double maxLatitude = positionsPoints.Max(y => y.Latitude.Metre.Value);
-                // A single point, or points all at one spot, gives an extent of 0, so the size is
-                // 0.
                 double maxWidthOrHeight = Math.Max(maxLongitude - minLongitude, maxLatitude - minLatitude);
                 float width;
-                // When the longitude spread is the larger one it is divided by Height, and
-                // otherwise by Width. Before layout, Width and Height are -1 in Xamarin.Forms,
-                // which gives a negative size.
+                // When the longitude spread is the larger one it is divided by Width, and
+                // otherwise by Height.
                 if (maxLongitude - minLongitude > maxLatitude - minLatitude)
-                {
-                    width = (float)(maxWidthOrHeight / comp.Height * 4);
-                }
-                else
                 {
                     width = (float)(maxWidthOrHeight / comp.Width * 4);
                 }
+                else
+                {
+                    width = (float)(maxWidthOrHeight / comp.Height * 4);
+                }
+                // A single point, or points all at one spot, gives an extent of 0, and before
+                // layout Width and Height are -1 in Xamarin.Forms; the points then take the
+                // default size of 1 metre.
+                if (!(width > 0)) width = 1;
 
                 // Points from a shape map have no sensor readings, so an empty sensor collection
                 // is passed.
@@ -837,9 +837,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 comp.AddToLayerPolygonos(geopolygons, new Collection<Sensors>());
             }
 
-            // The vehicle is shown after every map that passes the checks above, even if
-            // VehicleVisibility is false, and the bound property is not updated to match.
-            comp.ShowVehicle(true);
+            // The vehicle is shown with the map as VehicleVisibility says.
+            comp.ShowVehicle(comp.VehicleVisibility);
         }
 
         private static void AngleCompasPropertyChanged(BindableObject bindable, object oldValue, object newValue)

@@ -39,12 +39,15 @@ namespace Solribex.Tests
             Assert.Equal(0, Count(map, Body));
             ui.ClearAllPontos();
             Assert.True(Difference(map, Paint(ui)) > 0, "the dots are cleared");
+            // A lone point bound before layout shows as a dot of 1 m.
+            var lone = new GuideUI { ShapeMap = Read(Write(ShapeType.Point, factory.CreatePoint(new Coordinate(-22.6, 64)))) };
+            Assert.True(Count(Paint(lone), Plain) > 0);
 
-            // Shown with the map, the vehicle comes into view on the field.
+            // Placed on the field, the vehicle shows while VehicleVisibility is on.
             ui.VehiclePosition = new Position2D(64.0002, -22.6002);
-            var vehicle = Paint(ui);
-            Assert.True(Count(vehicle, Body) > 0);
+            Assert.Equal(0, Count(Paint(ui), Body));
             ui.VehicleVisibility = true;
+            Assert.True(Count(Paint(ui), Body) > 0);
             ui.VehicleVisibility = false;
             Assert.Equal(0, Count(Paint(ui), Body));
             ui.VehicleVisibility = true;
