@@ -514,9 +514,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         /// <summary>
         /// Moves the wiring from the old collection to the new one. The old collection loses its
-        /// CollectionChanged handler, and every shape of the old collection is unsubscribed. The Application is handed the new value at once (null included), so it
-        /// never keeps a collection the control no longer listens to, and the "Shapes" it announces
-        /// back finds this property already on that value.
+        /// CollectionChanged handler, and every shape of the old collection is unsubscribed. The
+        /// Application is handed the new value at once (null included), so it never keeps a
+        /// collection the control no longer listens to, and the "Shapes" it announces back finds
+        /// this property already on that value.
         /// </summary>
         static void ShapesPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
