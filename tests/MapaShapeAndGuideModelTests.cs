@@ -98,16 +98,18 @@ namespace Solribex.Tests
             Assert.Equal((true, false, false), (model.PerspectiveMode, model.EditLayer, model.EditPontos));
 
             // Navigation turned on while a layer is edited ends the edit.
+            void EditAll()
+            {
+                model.EditLayer = true;
+                model.EditShape = true;
+                model.EditPontos = true;
+            }
             model.NavigationMode = false;
-            model.EditLayer = true;
-            model.EditShape = true;
-            model.EditPontos = true;
+            EditAll();
             model.NavigationMode = true;
             Assert.Equal((false, false, false), (model.EditLayer, model.EditShape, model.EditPontos));
             model.NavigationMode = false;
-            model.EditLayer = true;
-            model.EditShape = true;
-            model.EditPontos = true;
+            EditAll();
             model.EditShape = false;
             Assert.False(model.EditPontos);
             model.EditShape = true;
