@@ -15,19 +15,19 @@ namespace Solribex.Mathematics.Infraestrutura.Shapefile
     public static class ShapefileParser
     {
         /// <summary>
-        /// Reads the geometry records (the .shp content, which the callers name shx) and the .dbf
-        /// table that goes with them into a ShapeMap: each point gives a PointShape, a polyline
-        /// record a PolyLineShape with a polyline per part, a polygon record a PolygonShape with a
-        /// polygon per ring; X is the longitude and Y the latitude. Empty records are left out.
+        /// Reads the geometry records (the .shp content) and the .dbf table that goes with them into a
+        /// ShapeMap: each point gives a PointShape, a polyline record a PolyLineShape with a polyline
+        /// per part, a polygon record a PolygonShape with a polygon per ring; X is the longitude and Y
+        /// the latitude. Empty records are left out.
         /// </summary>
         /// <exception cref="InvalidOperationException">The files are malformed, do not match or
         /// hold other shapes; the message says why.</exception>
-        public static ShapeMap ReadShapeFile(Stream shx, Stream dbf)
+        public static ShapeMap ReadShapeFile(Stream shp, Stream dbf)
         {
             try
             {
                 var geometry = new MemoryStream();
-                shx.CopyTo(geometry);
+                shp.CopyTo(geometry);
                 int records = CountRecords(geometry.GetBuffer(), geometry.Length);
                 geometry.Position = 0;
                 using (var reader = NetTopologySuite.IO.Esri.Shapefile.OpenRead(geometry, dbf))

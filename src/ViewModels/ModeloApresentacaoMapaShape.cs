@@ -314,11 +314,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
         {
             try
             {
-                // A null stream means the user did not pick both the index and attribute files.
-                var (shx, dbf) = await openShapeFileDialog.OpenShapeFileAsync().WithSync();
-                if (shx == null || dbf == null)
+                // A null stream means the user did not pick both the geometry and attribute files.
+                var (shp, dbf) = await openShapeFileDialog.OpenShapeFileAsync().WithSync();
+                if (shp == null || dbf == null)
                 {
-                    shx?.Dispose();
+                    shp?.Dispose();
                     dbf?.Dispose();
                     // WithSync keeps the continuation on the captured context, unlike the
                     // ConfigureAwait(false) used in the catch blocks.
@@ -326,7 +326,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
                     return;
                 }
 
-                ReadShapeFromExternalFolder((shx, dbf));
+                ReadShapeFromExternalFolder((shp, dbf));
 
             }
             catch (InvalidOperationException ex)
@@ -339,13 +339,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
         /// Replaces the current ShapeMap with the parsed one; a parse error leaves the previous map
         /// in place. The streams are closed either way.
         /// </summary>
-        private async void ReadShapeFromExternalFolder((Stream shx, Stream dbf) shape)
+        private async void ReadShapeFromExternalFolder((Stream shp, Stream dbf) shape)
         {
             try
             {
-                using (shape.shx)
+                using (shape.shp)
                 using (shape.dbf)
-                    ShapeMap = ShapefileParser.ReadShapeFile(shape.shx, shape.dbf);
+                    ShapeMap = ShapefileParser.ReadShapeFile(shape.shp, shape.dbf);
             }
 
             catch (InvalidOperationException ex)

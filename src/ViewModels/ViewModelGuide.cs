@@ -77,17 +77,17 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
             {
                 // WithSync keeps the code after this await, ShapeMaps.Add included, on the
                 // context the load started on, the UI thread's.
-                var (shx, dbf) = await openShapeFileDialog.OpenShapeFileAsync().WithSync();
+                var (shp, dbf) = await openShapeFileDialog.OpenShapeFileAsync().WithSync();
 
-                if (shx == null || dbf == null)
+                if (shp == null || dbf == null)
                 {
-                    shx?.Dispose();
+                    shp?.Dispose();
                     dbf?.Dispose();
                     await messageDialog.ShowAsync("No Files" , "Selected", EventLevel.High).ConfigureAwait(false);
                     return;
                 }
 
-                ParseShapeMapFiles((shx, dbf));
+                ParseShapeMapFiles((shp, dbf));
             }
 
             catch (InvalidOperationException)
@@ -115,14 +115,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
         /// Parse failures show the parser's message and add nothing to ShapeMaps. The streams are
         /// closed either way.
         /// </summary>
-        private async void ParseShapeMapFiles((Stream shx, Stream dbf) shape)
+        private async void ParseShapeMapFiles((Stream shp, Stream dbf) shape)
         {
             try
             {
                 ShapeMap shapeMap;
-                using (shape.shx)
+                using (shape.shp)
                 using (shape.dbf)
-                    shapeMap = ShapefileParser.ReadShapeFile(shape.shx, shape.dbf);
+                    shapeMap = ShapefileParser.ReadShapeFile(shape.shp, shape.dbf);
 
                 ShapeMaps.Add(shapeMap);
             }
