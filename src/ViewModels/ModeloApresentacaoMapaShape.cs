@@ -20,7 +20,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
     /// Map screen model: loads a shapefile as a layer, places flag markers and holds the
     /// navigation, perspective and editing mode flags.
     /// </summary>
-    public class ModeloApresentacaoMapaShape : PresentationModelBase<(SinglePrecisionScreenFactory arg1, ImageFactory arg2), Void>
+    public class ModeloApresentacaoMapaShape : PresentationModelBase<(SinglePrecisionScreenFactory screenFactory, ImageFactory imageFactory), Void>
     {
         private readonly OpenShapeFileDialog openShapeFileDialog;
         private readonly MessageDialog messageDialog;
@@ -282,20 +282,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms.ViewModels
         {
             if (ShapeMapKdTree == null) return;
             var shapes = ShapeMapKdTree.Shapes.OfType<PolygonShape>().ToList();
-            var t = shapes.SelectMany(p => p.Polygons.Select(x =>
+            var polygons = shapes.SelectMany(p => p.Polygons.Select(x =>
             {
 
-                var polygon = new GeoPolygon2D(x.PolyLine2D.Points.Select(
+                return new GeoPolygon2D(x.PolyLine2D.Points.Select(
                     point => new Position2D(new ArcDegree(point.Y), new ArcDegree(point.X))).ToArray());
-
-                return polygon;
             }));
             // First() throws InvalidOperationException when the map holds no polygon shapes.
-            Banderas?.Add(t.First()[0]);
+            Banderas?.Add(polygons.First()[0]);
         }
         #endregion
         #region Metodos pai
-        protected override Task OnRunStarting((SinglePrecisionScreenFactory arg1, ImageFactory arg2) input)
+        protected override Task OnRunStarting((SinglePrecisionScreenFactory screenFactory, ImageFactory imageFactory) input)
         {
             return Task.CompletedTask;
         }
