@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
-using Solribex.Drawing.Presentation;
 using Solribex.Presentation.View.Components.GeoWorker.Types;
 using Solribex.Presentation.View.Components.GeoWorker.WorkerSettings;
 
@@ -173,12 +172,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                     WorkManagement.TryRedraw();
                     break;
 
-                // Heading invalidates the draw through the DoublePrecisionComponent cast instead
-                // of calling TryRedraw. The cast throws InvalidCastException if WorkManagement is
-                // not that type.
+                // Heading invalidates the draw instead of calling TryRedraw.
                 case nameof(DeviceWorkingSim.Heading):
                     WorkManagement.ChangeDeviceWorkingPosition();
-                    ((DoublePrecisionComponent)WorkManagement).InvalidateDraw();
+                    WorkManagement.InvalidateDraw();
                     break;
             }
 
@@ -279,43 +276,35 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         private void Alarms_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void AlarmsSummarized_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void TelemetryIntermittentsSummarized_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void TelemetryIntermittents_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void TelemetryPontualsSummarized_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void TelemetryPontuals_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void TelemetryContinuosSummarized_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         private void TelemetryContinuos_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var deviceController = Controllers.FirstOrDefault();
-            WorkManagement.ShowTelemetries(deviceController);
+            WorkManagement.ShowTelemetries(Controllers.FirstOrDefault());
         }
         /// <summary>
         /// Unlike the other collection handlers this checks NewItems and OldItems regardless of the
@@ -327,20 +316,20 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             base.OnPropertyChanged(nameof(DeviceWorkings));
             if (e.NewItems != null)
             {
-                foreach (DeviceWorking newController in e.NewItems)
+                foreach (DeviceWorking newDeviceWorking in e.NewItems)
                 {
-                    newController.PropertyChanged += Application_PropertyChanged;
-                    WorkManagement.Worker.AddDeviceWorking(newController);
+                    newDeviceWorking.PropertyChanged += Application_PropertyChanged;
+                    WorkManagement.Worker.AddDeviceWorking(newDeviceWorking);
                 }
             }
             var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? WorkManagement.Worker.DeviceWorkings.ToList() : e.OldItems;
             if (oldItems != null)
             {
-                foreach (DeviceWorking oldController in oldItems)
+                foreach (DeviceWorking oldDeviceWorking in oldItems)
                 {
                     // Remove o evento
-                    oldController.PropertyChanged -= Application_PropertyChanged;
-                    WorkManagement.Worker.RemoveDeviceWorking(oldController);
+                    oldDeviceWorking.PropertyChanged -= Application_PropertyChanged;
+                    WorkManagement.Worker.RemoveDeviceWorking(oldDeviceWorking);
                 }
             }
             // The drawing is recomposed only while the collection still has items; removing the
