@@ -370,11 +370,10 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         private void OnSizeChanged(object sender, EventArgs e)
         {
-            // The handler is attached only to this view's own SizeChanged, so sender is this
-            // instance. Bounds are double, and MapaComponent stores them as float.
-            MapaShapeUI xamarinMapView = (MapaShapeUI)sender;
-            MapaComponent.TelaWidth = (float)xamarinMapView.Bounds.Width;
-            MapaComponent.TelaHeight = (float)xamarinMapView.Bounds.Height;
+            // The handler is attached only to this view's own SizeChanged. Bounds are double, and
+            // MapaComponent stores them as float.
+            MapaComponent.TelaWidth = (float)Bounds.Width;
+            MapaComponent.TelaHeight = (float)Bounds.Height;
         }
         
 		/// <summary>
@@ -720,14 +719,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 			// The old list is detached before the new one is attached, so its later changes no
 			// longer rebuild this view's layer. While attached, the subscription also keeps this
 			// view reachable from the list.
-			if (oldValue is INotifyCollectionChanged notifyCollection)
+			if (oldValue is INotifyCollectionChanged oldCollection)
 			{
-				notifyCollection.CollectionChanged -= xamarinMapView.ListaMarcacaoDePontos_CollectionChanged;
+				oldCollection.CollectionChanged -= xamarinMapView.ListaMarcacaoDePontos_CollectionChanged;
 			}
             xamarinMapView.OnPropertyChanged(nameof(ListaMarcacaoDePontos));
-			if (newValue is INotifyCollectionChanged notifyCollection1)
+			if (newValue is INotifyCollectionChanged newCollection)
 			{
-				notifyCollection1.CollectionChanged += xamarinMapView.ListaMarcacaoDePontos_CollectionChanged;
+				newCollection.CollectionChanged += xamarinMapView.ListaMarcacaoDePontos_CollectionChanged;
 			}
 
 			// The property already holds newValue at this point. A null list clears the layer at
@@ -755,14 +754,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (!(bindable is MapaShapeUI xamarinMapView))
                 return;
-			if (oldValue is INotifyCollectionChanged notifyCollection)
+			if (oldValue is INotifyCollectionChanged oldCollection)
 			{
-				notifyCollection.CollectionChanged -= xamarinMapView.ListaMarcacaoDePolilinhas_CollectionChanged;
+				oldCollection.CollectionChanged -= xamarinMapView.ListaMarcacaoDePolilinhas_CollectionChanged;
 			}
 			xamarinMapView.OnPropertyChanged(nameof(ListaMarcacaoDePolilinhas));
-			if (newValue is INotifyCollectionChanged notifyCollection1)
+			if (newValue is INotifyCollectionChanged newCollection)
 			{
-				notifyCollection1.CollectionChanged += xamarinMapView.ListaMarcacaoDePolilinhas_CollectionChanged;
+				newCollection.CollectionChanged += xamarinMapView.ListaMarcacaoDePolilinhas_CollectionChanged;
 			}
 
 			if (xamarinMapView.ListaMarcacaoDePolilinhas == null)
@@ -784,14 +783,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             if (!(bindable is MapaShapeUI xamarinMapView))
                 return;
-			if (oldValue is INotifyCollectionChanged notifyCollection)
+			if (oldValue is INotifyCollectionChanged oldCollection)
 			{
-				notifyCollection.CollectionChanged -= xamarinMapView.ListaMarcacaoDePoligonos_CollectionChanged;
+				oldCollection.CollectionChanged -= xamarinMapView.ListaMarcacaoDePoligonos_CollectionChanged;
 			}
 			xamarinMapView.OnPropertyChanged(nameof(ListaMarcacaoDePoligonos));
-			if (newValue is INotifyCollectionChanged notifyCollection1)
+			if (newValue is INotifyCollectionChanged newCollection)
 			{
-				notifyCollection1.CollectionChanged += xamarinMapView.ListaMarcacaoDePoligonos_CollectionChanged;
+				newCollection.CollectionChanged += xamarinMapView.ListaMarcacaoDePoligonos_CollectionChanged;
 			}
 
 			if (xamarinMapView.ListaMarcacaoDePoligonos == null)
