@@ -464,25 +464,24 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                 foreach (var point in pointList)
                 {
-                    Position2D position = new Position2D(point.Y, point.X);
-                    points.Add(position);
+                    points.Add(new Position2D(point.Y, point.X));
                 }
 
-                var minLongeitude = points.Min(x => x.Longitude.Metre.Value);
-                var maxLongeitude = points.Max(x => x.Longitude.Metre.Value);
+                var minLongitude = points.Min(x => x.Longitude.Metre.Value);
+                var maxLongitude = points.Max(x => x.Longitude.Metre.Value);
                 var minLatitude = points.Min(y => y.Latitude.Metre.Value);
                 var maxLatitude = points.Max(y => y.Latitude.Metre.Value);
 
                 // The point size is set by the larger of the two extents of the point cloud, against
                 // the control's side along it.
-                var maxDistance = Math.Max(maxLongeitude - minLongeitude, maxLatitude - minLatitude);
+                var maxDistance = Math.Max(maxLongitude - minLongitude, maxLatitude - minLatitude);
 
                 float sizeFloat;
                 // The wider extent is divided by the control's Width, and the taller one by its
                 // Height. For example, a longitude span of 400 and a latitude span of 100 on a
                 // control 800 wide give 400 / 800 * 4 = 2. The factor 4 scales the size up
                 // uniformly.
-                if (maxLongeitude - minLongeitude > maxLatitude - minLatitude)
+                if (maxLongitude - minLongitude > maxLatitude - minLatitude)
                 {
                     sizeFloat = (float)((maxDistance / soilUI.Width) * 4);
                 }
@@ -500,13 +499,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             }
 
             // Each polyline part becomes one polyline through all of its positions.
-            var plineList = shapeMap.Shapes.OfType<PolyLineShape>().ToList();
-            if (plineList.Count > 0)
+            var polyLineShapes = shapeMap.Shapes.OfType<PolyLineShape>().ToList();
+            if (polyLineShapes.Count > 0)
             {
                 Collection<GeoPolyLine2D> geoEdge = new Collection<GeoPolyLine2D>();
-                foreach (var pline in plineList)
+                foreach (var polyLineShape in polyLineShapes)
                 {
-                    foreach (var line in pline.PolyLines)
+                    foreach (var line in polyLineShape.PolyLines)
                     {
                         Collection<Position2D> points = new Collection<Position2D>();
 
@@ -522,15 +521,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
             // Every ring of every polygon shape becomes its own GeoPolygon2D, with its positions
             // kept in their original order.
-            var gPoly = shapeMap.Shapes.OfType<PolygonShape>().ToList();
+            var polygonShapes = shapeMap.Shapes.OfType<PolygonShape>().ToList();
 
-            if (gPoly.Count > 0)
+            if (polygonShapes.Count > 0)
             {
                 Collection<GeoPolygon2D> geoPoly = new Collection<GeoPolygon2D>();
 
-                foreach (var polygone in gPoly)
+                foreach (var polygonShape in polygonShapes)
                 {
-                    foreach (var poly in polygone.Polygons)
+                    foreach (var poly in polygonShape.Polygons)
                     {
                         Collection<Position2D> points = new Collection<Position2D>();
 
@@ -564,19 +563,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                 foreach (var point in pointList)
                 {
-                    Position2D position = new Position2D(point.Y, point.X);
-                    points.Add(position);
+                    points.Add(new Position2D(point.Y, point.X));
                 }
 
-                var minLongeitude = points.Min(x => x.Longitude.Metre.Value);
-                var maxLongeitude = points.Max(x => x.Longitude.Metre.Value);
+                var minLongitude = points.Min(x => x.Longitude.Metre.Value);
+                var maxLongitude = points.Max(x => x.Longitude.Metre.Value);
                 var minLatitude = points.Min(y => y.Latitude.Metre.Value);
                 var maxLatitude = points.Max(y => y.Latitude.Metre.Value);
 
-                var maxDistance = Math.Max(maxLongeitude - minLongeitude, maxLatitude - minLatitude);
+                var maxDistance = Math.Max(maxLongitude - minLongitude, maxLatitude - minLatitude);
 
                 float sizeFloat;
-                if (maxLongeitude - minLongeitude > maxLatitude - minLatitude)
+                if (maxLongitude - minLongitude > maxLatitude - minLatitude)
                 {
                     sizeFloat = (float)((maxDistance / soilUI.Width) * 4);
                 }
@@ -591,13 +589,13 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 soilUI.AddToLayerPontosKdTree(points, new Collection<Relatorio.Sensors>(), sizeFloat);
             }
 
-            var plineList = shapeMap.Shapes.OfType<PolyLineShape>().ToList();
-            if (plineList.Count > 0)
+            var polyLineShapes = shapeMap.Shapes.OfType<PolyLineShape>().ToList();
+            if (polyLineShapes.Count > 0)
             {
                 Collection<GeoPolyLine2D> geoEdge = new Collection<GeoPolyLine2D>();
-                foreach (var pline in plineList)
+                foreach (var polyLineShape in polyLineShapes)
                 {
-                    foreach (var line in pline.PolyLines)
+                    foreach (var line in polyLineShape.PolyLines)
                     {
                         Collection<Position2D> points = new Collection<Position2D>();
 
@@ -611,15 +609,15 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                 soilUI.AddToLayerArestasKdTree(geoEdge, new Collection<Relatorio.Sensors>());
             }
 
-            var gPoly = shapeMap.Shapes.OfType<PolygonShape>().ToList();
+            var polygonShapes = shapeMap.Shapes.OfType<PolygonShape>().ToList();
 
-            if (gPoly.Count > 0)
+            if (polygonShapes.Count > 0)
             {
                 Collection<GeoPolygon2D> geoPoly = new Collection<GeoPolygon2D>();
 
-                foreach (var polygone in gPoly)
+                foreach (var polygonShape in polygonShapes)
                 {
-                    foreach (var poly in polygone.Polygons)
+                    foreach (var poly in polygonShape.Polygons)
                     {
                         Collection<Position2D> points = new Collection<Position2D>();
 
@@ -697,8 +695,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         }
 
         /// <summary>
-        /// This is raised from the component through the static event. Both properties go through
-        /// their setters, so an unchanged string raises no notification.
+        /// This is raised from the component through this control's event. Both properties go
+        /// through their setters, so an unchanged string raises no notification.
         /// </summary>
         private void SetLatitudeAndLongitudeText(string latitudeText, string longitudeText)
         {
