@@ -683,12 +683,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
             // A null old value counts as zero, so the first positive value gives a zoom in and a
             // first negative value gives a zoom out.
-            int oldint = oldValue == null ? 0 : (int)oldValue;
-            int newint = (int)newValue;
+            int oldZoom = oldValue == null ? 0 : (int)oldValue;
+            int newZoom = (int)newValue;
             // Equal values never reach this point, because the early return compares the boxed
             // values. Boxed ints are compared by reference with ==, though, so two equal values in
             // separate boxes can get past it and fall through to ZoomOut.
-            if (newint > oldint)
+            if (newZoom > oldZoom)
             {
                 comp.ZoomIn();
             }
@@ -752,14 +752,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             if (points.Count > 0)
             {
                 Collection<Position2D> positionsPoints = new Collection<Position2D>();
-                Position2D position;
                 foreach (var point in points)
                 {
                     // Shape coordinates are stored as X = longitude and Y = latitude, so Y goes
                     // first here to match the (latitude, longitude) order used by Position2D
                     // elsewhere in this class.
-                    position = new Position2D(new ArcDegree(point.Y), new ArcDegree(point.X));
-                    positionsPoints.Add(position);
+                    positionsPoints.Add(new Position2D(new ArcDegree(point.Y), new ArcDegree(point.X)));
                 }
 
                 // fiz uma escala 4 vezes maior do que o necessario para poder centrlizar bem o arquivo
@@ -793,13 +791,12 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             var lines = shapemap.Shapes.OfType<PolyLineShape>().ToList();
             if (lines.Count > 0)
             {
-                Collection<Position2D> positions;
                 var geoLines = new Collection<GeoPolyLine2D>();
                 // A single PolyLineShape can hold several polylines, and each becomes its own
                 // GeoPolyLine2D.
                 foreach (var line in lines.SelectMany(lineShape => lineShape.PolyLines))
                 {
-                    positions = new Collection<Position2D>();
+                    var positions = new Collection<Position2D>();
                     foreach (var position in line)
                     {
                         positions.Add(new Position2D(new ArcDegree(position.Y), new ArcDegree(position.X)));
@@ -815,7 +812,6 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             var polygons = shapemap.Shapes.OfType<PolygonShape>().ToList();
             if (polygons.Any())
             {
-                Collection<Position2D> positions;
                 Collection<GeoPolygon2D> geopolygons = new Collection<GeoPolygon2D>();
                 foreach (var polygon in polygons)
                 {
@@ -824,7 +820,7 @@ namespace Solribex.Presentation.View.Components.XamarinForms
                     // own.
                     foreach (var line in polygon.Polygons)
                     {
-                        positions = new Collection<Position2D>();
+                        var positions = new Collection<Position2D>();
                         foreach (var position in line)
                         {
                             positions.Add(new Position2D(new ArcDegree(position.Y), new ArcDegree(position.X)));
