@@ -213,20 +213,20 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         {
             // oldValue and newValue are boxed, so != compares references and is true even for
             // equal floats; the setter guard is what actually filters out repeats.
-            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float p)
+            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float tamanho)
             {
                 // Pushes the value to the drawing component, then the surface is invalidated so
                 // the next paint shows it.
-                dortedexUI.dortedexTeste.Tamanho = p;
+                dortedexUI.dortedexTeste.Tamanho = tamanho;
                 dortedexUI.InvalidateSurface();
             }
         }
 
         private static void OnAtualChanged(BindableObject bindableObject, object oldValue, object newValue)
         {
-            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float p)
+            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float atual)
             {
-                dortedexUI.dortedexTeste.Atual = p;
+                dortedexUI.dortedexTeste.Atual = atual;
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -242,18 +242,18 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
         private static void OnMostrarTextoChanged(BindableObject bindableObject, object oldValue, object newValue)
         {
-            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is bool p)
+            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is bool mostrarTexto)
             {
-                dortedexUI.dortedexTeste.MostrarTexto = p;
+                dortedexUI.dortedexTeste.MostrarTexto = mostrarTexto;
                 dortedexUI.InvalidateSurface();
             }
         }
 
         private static void OnTamanhoTextoChanged(BindableObject bindableObject, object oldValue, object newValue)
         {
-            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float p)
+            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float tamanhoTexto)
             {
-                dortedexUI.dortedexTeste.TamanhoTexto = p;
+                dortedexUI.dortedexTeste.TamanhoTexto = tamanhoTexto;
                 dortedexUI.InvalidateSurface();
             }
         }
@@ -264,9 +264,9 @@ namespace Solribex.Presentation.View.Components.XamarinForms
         /// </summary>
         private static void OnTextSizeChanged(BindableObject bindableObject, object oldValue, object newValue)
         {
-            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float p)
+            if (bindableObject is DortedexUI dortedexUI && oldValue != newValue && newValue is float tamanhoTexto)
             {
-                dortedexUI.dortedexTeste.TamanhoTexto = p;
+                dortedexUI.dortedexTeste.TamanhoTexto = tamanhoTexto;
                 dortedexUI.InvalidateSurface();
             }
         }

@@ -76,8 +76,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                         if (oldGeoPlanWorks.Application.Shapes != null)
                         {
-                            foreach (ObjectShape os in oldGeoPlanWorks.Application.Shapes)
-                                os.PropertyChanged -= control.Application_PropertyChanged;
+                            foreach (ObjectShape shape in oldGeoPlanWorks.Application.Shapes)
+                                shape.PropertyChanged -= control.Application_PropertyChanged;
                         }
                     }
 
@@ -90,8 +90,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                         if (newGeoPlanWorks.Application.Shapes != null)
                         {
-                            foreach (ObjectShape os in newGeoPlanWorks.Application.Shapes)
-                                os.PropertyChanged += control.Application_PropertyChanged;
+                            foreach (ObjectShape shape in newGeoPlanWorks.Application.Shapes)
+                                shape.PropertyChanged += control.Application_PropertyChanged;
                         }
                     }
                 }
@@ -539,8 +539,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                             // This iterates oldValue, not the Application's current Shapes, which
                             // the Application may already have replaced with the one it announced.
-                            foreach (ObjectShape os in oldShapes)
-                                os.PropertyChanged -= control.Application_PropertyChanged;
+                            foreach (ObjectShape shape in oldShapes)
+                                shape.PropertyChanged -= control.Application_PropertyChanged;
                         }
 
                         control.GeoPlanWorks.Application.Shapes = newValue as ObservableCollection<ObjectShape>;
@@ -559,8 +559,8 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
                         if (control.GeoPlanWorks.Application.Shapes != null)
                         {
-                            foreach (ObjectShape os in control.GeoPlanWorks.Application.Shapes)
-                                os.PropertyChanged += control.Application_PropertyChanged;
+                            foreach (ObjectShape shape in control.GeoPlanWorks.Application.Shapes)
+                                shape.PropertyChanged += control.Application_PropertyChanged;
                         }
                     }
 
@@ -1742,14 +1742,14 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             {
                 // The cast inside foreach throws InvalidCastException if an item is not an
                 // ObjectShape.
-                foreach (ObjectShape os in e.NewItems)
-                    os.PropertyChanged += this.Application_PropertyChanged;
+                foreach (ObjectShape shape in e.NewItems)
+                    shape.PropertyChanged += this.Application_PropertyChanged;
             }
 
             if (e.OldItems != null)
             {
-                foreach ( ObjectShape os in e.OldItems)
-                    os.PropertyChanged -= this.Application_PropertyChanged;
+                foreach ( ObjectShape shape in e.OldItems)
+                    shape.PropertyChanged -= this.Application_PropertyChanged;
             }
         }
         #endregion

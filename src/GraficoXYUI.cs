@@ -270,11 +270,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms
 
             // Unsubscribing from the old buffer keeps it from redrawing this control after it has
             // been replaced.
-            if (oldValue is System.ComponentModel.INotifyPropertyChanged notifier)
-                notifier.PropertyChanged -= graficoUI.NotifyPropertyChanged_PropertyChanged;
+            if (oldValue is System.ComponentModel.INotifyPropertyChanged oldBuffer)
+                oldBuffer.PropertyChanged -= graficoUI.NotifyPropertyChanged_PropertyChanged;
             graficoUI.OnPropertyChanged(nameof(ValuesToDrawList));
-            if (newValue is System.ComponentModel.INotifyPropertyChanged notify)
-                notify.PropertyChanged += graficoUI.NotifyPropertyChanged_PropertyChanged;
+            if (newValue is System.ComponentModel.INotifyPropertyChanged newBuffer)
+                newBuffer.PropertyChanged += graficoUI.NotifyPropertyChanged_PropertyChanged;
 
             // Guards the time before the constructor assigns GraficoXY, when a binding might
             // already set this property.
@@ -298,11 +298,11 @@ namespace Solribex.Presentation.View.Components.XamarinForms
             // new one, then draw.
             if (bindable is not GraficoXYUI graficoUI || oldValue == newValue) return;
 
-            if (oldValue is System.ComponentModel.INotifyPropertyChanged notifier)
-                notifier.PropertyChanged -= graficoUI.NotifyPropertyChangedPoints_PropertyChanged;
+            if (oldValue is System.ComponentModel.INotifyPropertyChanged oldBuffer)
+                oldBuffer.PropertyChanged -= graficoUI.NotifyPropertyChangedPoints_PropertyChanged;
             graficoUI.OnPropertyChanged(nameof(PointsToDrawList));
-            if (newValue is System.ComponentModel.INotifyPropertyChanged notify)
-                notify.PropertyChanged += graficoUI.NotifyPropertyChangedPoints_PropertyChanged;
+            if (newValue is System.ComponentModel.INotifyPropertyChanged newBuffer)
+                newBuffer.PropertyChanged += graficoUI.NotifyPropertyChangedPoints_PropertyChanged;
 
             if (graficoUI.GraficoXY is null)
             {
